@@ -1,0 +1,5 @@
+#pragma warning disable 219
+public class Defines
+{
+    public const string PREFAB_PATH = "Prefabs/";
+}
