@@ -176,7 +176,7 @@ public class GameEndPopup : UIBase
         // cannot also fire from the coroutine.
         StopCoroutine("ShowEndText");
 
-        if (GameManager.instance.localizeType == eLocalizeType.English)
+        if (GameManager.instance.localizeType != eLocalizeType.English)
         {
             for (int i = 0; i < 4; ++i)
             {

@@ -154,6 +154,7 @@ public class GameMain : MonoBehaviour
 
 		uiTop.SetShowShopCallback(ShowShopPopup);
 		uiTop.SetGameEndCallback(ShowGameEnd);
+		uiTop.SetAchievementClearCallback(AchievementClear);
 
 		background.spriteName = string.Format("Background{0:00}", Singleton<GameManager>.instance.backgroundImgNum);
 
@@ -779,6 +780,7 @@ public class GameMain : MonoBehaviour
 	{
 		// Fever time music plays on the StartMenu slot, so that slot is stopped here.
 		SoundManager.instance.StopBGM(eSceneType.StartMenu);
+		CancelInvoke("VolumDownFeverTimeBGM");
 
 		Singleton<GameManager>.instance.EndFeverTime();
 		
@@ -1541,6 +1543,10 @@ public class GameMain : MonoBehaviour
 			if(checkGameEnd)
 			{
 				ShowGameEnd(eGameEndType.EventStoryFail, eventStoryIndex);
+			}
+			else
+			{
+				Singleton<GameManager>.instance.SetGameResume();
 			}
 		}
 		else

@@ -2121,7 +2121,7 @@ public class GameManager : Singleton<GameManager> {
 			return;
 		}
 
-		string saveGameDataStr = EncryptString.Decrypt (str, "");
+		string saveGameDataStr = EncryptString.Decrypt (str, "SAVE_DATA_KEY_PLACEHOLDER");
 		JSONNode getJsonData = JSON.Parse (saveGameDataStr);
 
 		Debug.Log ("GameManager:: SetSaveGameDataJSONStr - local version: "+m_saveDataVersion + ", server version: "+getJsonData["version"].AsInt);

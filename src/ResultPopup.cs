@@ -248,6 +248,7 @@ public class ResultPopup : UIBase
 
 	private void OnProcessingPurchasedProduct(GooglePurchaseTemplate purchase)
 	{
+		Singleton<PopupManager>.instance.Close<WaitingPopup>();
 		if(purchase.SKU.Equals("double_severance"))
 		{
 			Singleton<GameManager>.instance.SetBuyDoubleSeverancePay(true);

@@ -328,7 +328,7 @@ public class SettingPopup : UIBase
 		Singleton<PopupManager>.instance.AddHistoryPopup (gameObject);
 		CommonPopup popup2 	= Singleton<PopupManager>.instance.Show<CommonPopup>();
 		popup2.Init ( I2.Loc.LocalizationManager.GetTermTranslation ("Networks") // Title
-							, I2.Loc.LocalizationManager.GetTermTranslation ("NetworkConnectingIsUnstable") // Desc
+							, I2.Loc.LocalizationManager.GetTermTranslation ("NetworkConnectionIsUnstable") // Desc
 		);
 	}
 }

@@ -131,13 +131,8 @@ public class StartMenu : MonoBehaviour
             return;
         }
 
-        if (Application.platform == RuntimePlatform.Android)
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
-            if (!Input.GetKeyDown(KeyCode.Escape))
-            {
-                return;
-            }
-
             // Back first closes the top popup. Only with no popups open does it offer to exit.
             if (Singleton<PopupManager>.instance.GetCurrentPopupCount() > 0)
             {

@@ -712,8 +712,8 @@ public class UIBottom : MonoBehaviour
                             case ShowResult.Skipped:
                                 // 광고 시청 스킵
                                 {
-                                    Singleton<GameManager>.instance.SetPartTimeJobChargeTime();
-                                    Singleton<GameManager>.instance.SetIsCheckPartTimeJobTime(true);
+                                    Singleton<GameManager>.instance.SetAdventureADChargeTime();
+                                    Singleton<GameManager>.instance.SetIsCheckAdventureADTime(true);
                                     if(m_adventureChargePopup != null) { m_adventureChargePopup.Hide(); }
                                     
                                     CommonPopup popup   = Singleton<PopupManager>.instance.Show<CommonPopup>();
@@ -1161,7 +1161,7 @@ public class UIBottom : MonoBehaviour
         
         CommonPopup popup           = Singleton<PopupManager>.instance.Show<CommonPopup>();
         string title                = I2.Loc.LocalizationManager.GetTermTranslation("Networks", false);
-        string desc                 = I2.Loc.LocalizationManager.GetTermTranslation("NetworkConnectionInUnstable", false);
+        string desc                 = I2.Loc.LocalizationManager.GetTermTranslation("NetworkConnectionIsUnstable", false);
         popup.Init(title, desc);
 
         popup.SetCloseCallback( delegate()

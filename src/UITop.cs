@@ -283,8 +283,7 @@ public class UITop : MonoBehaviour
     }
 
     /// <summary>
-    /// Fever time is not checked here. The pause set here is not undone by this method when the
-    /// prompt is dismissed.
+    /// Fever time is not checked here. Dismissing the prompt resumes the game.
     /// </summary>
     public void OnClickVolunteer()
     {
@@ -303,6 +302,10 @@ public class UITop : MonoBehaviour
         {
             if (m_gameEndCallback != null)
                 m_gameEndCallback(eGameEndType.VolunteeredRetirement, 17);
+        });
+        commonPopup.SetCloseCallback(() => {
+            if (!GameManager.instance.isGameEnd)
+                GameManager.instance.SetGameResume();
         });
     }
 
