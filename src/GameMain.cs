@@ -847,7 +847,7 @@ public class GameMain : MonoBehaviour
 	void StartSubGrade(eSubGrade _subGrade)
 	{
 		m_myPlayerInfo.SetSubGrade(_subGrade);
-		Singleton<GameManager>.instance.SetMySubGrade((int)_subGrade);
+		Singleton<GameManager>.instance.SetMySubGrade((int)_subGrade, true);
 
 		Singleton<GameManager>.instance.SetGamePause();
 
@@ -929,7 +929,7 @@ public class GameMain : MonoBehaviour
 		// IsGameEnd Check 시점 보정 (22.05.24)
 		Singleton<GameManager>.instance.SetGameEnd(true);
 		Singleton<GameManager>.instance.SetGamePause();
-		Singleton<GameManager>.instance.AddMyRetirement(type, index);
+		Singleton<GameManager>.instance.AddMyRetirement(type, index, true);
 		Singleton<GameManager>.instance.ResetAtGameOver();
 
 		int retirementIndex = Singleton<GameManager>.instance.GetRetirementIndex(type, index);
@@ -1178,7 +1178,7 @@ public class GameMain : MonoBehaviour
 
 		if(m_myPlayerInfo.grade == 12)
 		{
-			Singleton<GameManager>.instance.SetAchievementClear("achievement_im_emplyer");
+			Singleton<GameManager>.instance.SetAchievementClear("achievement_im_emplyer", true);
 			if(!Singleton<GameManager>.instance.IsAchievementUpdateOk("CgkIqbCA368QEAIQGw"))
 				AchievementClear("achievement_im_emplyer");
 		}

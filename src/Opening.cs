@@ -481,7 +481,7 @@ public class Opening : MonoBehaviour
 
     void OnAchievementUpdated(GP_GamesResult result)
     {
-        if (result.response == SA.Common.Models.ResponseStatus.Success)
+        if (result.response == GP_GamesResponseCode.OK)
         {
             // Each result is stored by achievement id, so a later opening can tell whether a
             // full-step resend is still needed.

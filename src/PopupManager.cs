@@ -33,7 +33,7 @@ public class PopupManager : Singleton<PopupManager>
 			Debug.Log("PopupManager:: Show - rawObj is null. path: " + path);
 			return null;
 		}
-		GameObject obj = Instantiate(rawObj) as GameObject;
+		GameObject obj = Object.Instantiate(rawObj) as GameObject;
 		if (obj == null)
 		{
 			Debug.Log("PopupManager:: Show - obj is null. path: " + path);

@@ -509,7 +509,7 @@ public class UIBottom : MonoBehaviour
         else
         {
             // 직책이 없다면...
-            if(m_myPlayerInfo.subGrade == eSubGrade.NONE)
+            if(m_myPlayerInfo.subGrade == eSubGrade.None)
             {
                 // 알바의 왕 체크
                 SubGradeData gradeItem = Singleton<GameManager>.instance.GetSubGradeData(eSubGrade.PartTimeJobKing);

@@ -1,0 +1,4 @@
+// One licence text (XML/LicenceTextData.xml).
+public class LicenceTextData {
+	public string text;
+}

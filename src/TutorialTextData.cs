@@ -1,0 +1,4 @@
+// One tutorial page (XML/TutorialTextData.xml).
+public class TutorialTextData {
+	public int index;
+}
