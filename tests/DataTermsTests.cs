@@ -11,7 +11,7 @@ public class DataTermsTests
 	[Fact]
 	public void EveryLiteralTermInTheCodeHasAText()
 	{
-		TestGame.Fresh();
+		TestGame.Start();
 		var missing = Directory.GetFiles(TestGame.RepoFile("src"), "*.cs")
 			.SelectMany(f => Regex.Matches(File.ReadAllText(f), @"GetTermTranslation\s*\(\s*""([^""]+)""").Select(m => m.Groups[1].Value))
 			.Distinct().Where(term => term != "GradeName" && LocalizationManager.GetTermTranslation(term) == "").ToList();

@@ -6,8 +6,8 @@ public class PlayerRulesTests
 	[Fact]
 	public void SavedGameLoadsWithItsValuesAndRebuildsTheUpgradeStats()
 	{
-		string dir = TestGame.Fresh();
-		GameManager gm = TestGame.Load(dir);
+		GameManager gm = TestGame.Load();
+		string dir = TestGame.DataDir;
 		PlayerInfo p = gm.myPlayerInfo;
 		int baseMaxHP = p.maxHP;
 		p.AddMoney(1234);

@@ -1,31 +1,26 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Gives each test a new phone: an empty data folder, no live objects, new game singletons, a fixed seed.
+// Each test starts the player as a new process would, on a phone whose data folder is new unless given.
 public static class TestGame
 {
-	public static string Fresh(string dataDir = null)
+	public static string DataDir;
+
+	public static string Start(string dataDir = null, int seed = 7)
 	{
-		dataDir = dataDir ?? Directory.CreateTempSubdirectory("game-test-").FullName;
-		EngineHost.DataDir = dataDir;
-		EngineHost.Reset();
-		foreach (Type t in new[] { typeof(Singleton<GameManager>), typeof(Singleton<PopupManager>), typeof(Singleton<XMLManager>) })
-			t.GetField("t", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		UnityEngine.Random.InitState(7);
-		return dataDir;
+		DataDir = dataDir ?? Directory.CreateTempSubdirectory("game-test-").FullName;
+		EngineHost.DataDir = DataDir;
+		return Host.Start(seed);
 	}
 
-	// The title scene's first-visit setup: the data, then the saved game.
+	// The title scene's first visit has loaded the data and the saved game.
 	public static GameManager Load(string dataDir = null)
 	{
-		Fresh(dataDir);
-		Singleton<XMLManager>.instance.InitXML();
-		Singleton<GameManager>.instance.LoadGameData();
+		Start(dataDir);
 		return Singleton<GameManager>.instance;
 	}
 
