@@ -177,7 +177,6 @@ public class GameMain : MonoBehaviour
 	void OnEnable()
 	{
 		Debug.Log("GameMain:: OnEnable - ");
-		Singleton<GameManager>.instance.CheckTimeAtChargingHP();
 	}
 	
 	void Update()
