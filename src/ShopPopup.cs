@@ -397,11 +397,15 @@ public class ShopPopup : UIBase
                 switch(purchase.SKU)
                 {
                 case "buy_no_ad":
+                    if(shopItemList.Count > 0)
+                        shopItemList[0].SetEnable(false);
                     if(m_removeADCallback != null)
                         m_removeADCallback();
                     break;
 
                 case "double_severance":
+                    if(shopItemList.Count > 1)
+                        shopItemList[1].SetEnable(false);
                     break;
 
                 case "buy_gold_1000":
