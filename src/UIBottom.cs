@@ -1152,6 +1152,11 @@ public class UIBottom : MonoBehaviour
                         TimeOutWaitingPopup
                     );
         }
+        // Failed or cancelled: no consume follows, so a later shop consume must not refill adventures here.
+        else
+        {
+            AndroidInAppPurchaseManager.ActionProductConsumed -= OnProductConsumed;
+        }
     }
     
     // 네트워크 문제인지, 단순 소비 문제인지는 모르겠지만, 응답이 없을떄...
