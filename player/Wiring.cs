@@ -75,7 +75,7 @@ public static class Wiring
 		"StartMenu.characterGroup", "Opening.clickLabel", "Opening.charBack", "SecretaryCharacter.m_text",
 		"CharacterBase.expAniList", "CharacterBase.moneyAniList", "CharacterBase.hardWorkAniList",
 		"Character.helpSprite", "Character.eventSprite", "Character.sleepSprite", "Character.fireEffectSprite",
-		"MyCharacter.fireEffectSprite", "MyCharacter.eventSprite",
+		"MyCharacter.fireEffectSprite", "MyCharacter.eventSprite", "EventStoryPopup.btnOkAlert", "EventStoryPopup.btnCancelAlert",
 	};
 
 	// Sprite names set in the assets that the code never sets itself.
@@ -264,6 +264,13 @@ public static class Wiring
 			Handler(Add<TweenAlpha>(alert), g, "OnFinishedAlertObj");
 			Add<TweenPosition>(alert);
 			g.alertLabel.transform.SetParent(alert.transform);
+		}
+		else if (c is EventStoryPopup)
+		{
+			// The lack-of-money labels sit on the alerts that OnClickOk shows.
+			EventStoryPopup e = (EventStoryPopup)c;
+			e.buttonOkAlertLabel.transform.SetParent(e.btnOkAlert.transform);
+			e.buttonCancelAlertLabel.transform.SetParent(e.btnCancelAlert.transform);
 		}
 		else if (c is GameEndPopup)
 		{

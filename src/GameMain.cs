@@ -913,7 +913,10 @@ public class GameMain : MonoBehaviour
 
 		// At grade 12 only voluntary retirement may end the game.
 		if(m_myPlayerInfo.grade == 12 && type != eGameEndType.VolunteeredRetirement)
+		{
+			Singleton<GameManager>.instance.SetGameResume();
 			return;
+		}
 
 		// 게임 종료 시 MainBGM 정지
 		SoundManager.instance.StopBGM(eSceneType.GameMain);
