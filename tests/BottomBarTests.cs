@@ -12,25 +12,10 @@ public class BottomBarTests
 
 	static string Label(string name, string text) { return name + ": \"" + text + "\""; }
 
-	// A saved game past the interview (changed by `play` first); the phone restarts and the title's start leads into the office.
-	static GameManager Office(Action<GameManager> play = null)
-	{
-		GameManager gm = TestGame.Load();
-		if (play != null) play(gm);
-		gm.SaveGameData();
-		EncryptedPlayerPrefs.SetInt("isSkipOpening", 1);
-		TestGame.Start(TestGame.DataDir);
-		Host.Run("wait 5");
-		Host.Run("click StartMenu.OnClickPlayGame");
-		for (int i = 0; i < 40 && Application.loadedLevel != (int)eSceneType.GameMain; i++) Host.Run("wait 0.25");
-		Assert.Equal((int)eSceneType.GameMain, Application.loadedLevel);
-		return Singleton<GameManager>.instance;
-	}
-
 	// Promoted once (adventures open at grade 2), every adventure's survival chance forced as Opening's debug buttons force a roll.
 	static GameManager Adventurer(float percent)
 	{
-		GameManager gm = Office(g => g.myPlayerInfo.AddGrade(1));
+		GameManager gm = TestGame.Office(g => g.myPlayerInfo.AddGrade(1));
 		foreach (AdventureData a in gm.adventureDataList.Values) gm.ChangeRetirementPercent(a.retirementIndex, percent);
 		return gm;
 	}
@@ -38,25 +23,17 @@ public class BottomBarTests
 	// Promoted once with the adventures used up as ShowAdventurePopup leaves them (timed recharge an hour away); the charge popup open.
 	static GameManager ChargePopup()
 	{
-		GameManager gm = Office(g => { g.myPlayerInfo.AddGrade(1); g.SetAdventureChargeTime(); g.myPlayerInfo.MinusNumOfPossibleAdventure(3); });
+		GameManager gm = TestGame.Office(g => { g.myPlayerInfo.AddGrade(1); g.SetAdventureChargeTime(); g.myPlayerInfo.MinusNumOfPossibleAdventure(3); });
 		Host.Run("click UIBottom.OnClickAdventure");
 		Host.Run("wait 2");
 		Assert.Contains("AdventureChargePopup", Host.Screen());
 		return gm;
 	}
 
-	static T1 Newest<T1>() where T1 : Component
-	{
-		List<T1> found = new List<T1>();
-		foreach (GameObject go in EngineHost.AllObjects)
-			if (go.activeInHierarchy && go.GetComponent<T1>() != null) found.Add(go.GetComponent<T1>());
-		return found[found.Count - 1];
-	}
-
 	[Fact]
 	public void PartTimeJobPaysAfterTheAdAndShowsTheCooldownOnReopening()
 	{
-		GameManager gm = Office();
+		GameManager gm = TestGame.Office();
 		PlayerInfo p = gm.myPlayerInfo;
 		gm.ChangeRetirementPercent(gm.GetRetirementIndex(eGameEndType.TwoJob, 15), 100);
 		Host.Run("click UIBottom.OnClickPartTimeJob");
@@ -73,14 +50,14 @@ public class BottomBarTests
 		Host.Run("click UIBottom.OnClickPartTimeJob");
 		Host.Run("wait 2");
 		Assert.Contains(Label("chargeLabel", T("NextToPartTimeWork") + " 04:5").TrimEnd('"'), Host.Screen());
-		Assert.False(Newest<PartTimeJobPopup>().btnOkSprie.gameObject.activeSelf);
+		Assert.False(TestGame.Newest<PartTimeJobPopup>().btnOkSprie.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
 	public void PartTimeJobOfflineShowsTheNetworkPopupAndPaysNothing()
 	{
-		GameManager gm = Office();
+		GameManager gm = TestGame.Office();
 		Host.Run("net off");
 		Host.Run("click UIBottom.OnClickPartTimeJob");
 		Assert.DoesNotContain("[phone] ad", Host.Run("click PartTimeJobPopup.OnClickOk"));
@@ -96,7 +73,7 @@ public class BottomBarTests
 	[Fact]
 	public void AdventureAtTheFirstGradeShowsANotice()
 	{
-		GameManager gm = Office();
+		GameManager gm = TestGame.Office();
 		Host.Run("click UIBottom.OnClickAdventure");
 		Assert.Contains(T("AdventureNotAvailable"), Host.Screen());
 		Assert.DoesNotContain("AdventureConfirmPopup", Host.Screen());
@@ -159,7 +136,7 @@ public class BottomBarTests
 		p.MinusNumOfPossibleAdventure(1);
 		Host.Run("click UIBottom.OnClickAdventure");
 		Assert.Contains(Label("ADChargeLabel", T("NextTo") + " 59:").TrimEnd('"'), Host.Screen());
-		Assert.False(Newest<AdventureChargePopup>().btnAD.enabled);
+		Assert.False(TestGame.Newest<AdventureChargePopup>().btnAD.enabled);
 		Assert.InRange((gm.adventureADChargeTime - DateTime.Now).TotalMinutes, 59, 60);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -189,7 +166,7 @@ public class BottomBarTests
 	[Fact]
 	public void EachUpgradeListBuysItsNextRowWithMoneyAndChangesTheStats()
 	{
-		GameManager gm = Office(g => { g.myPlayerInfo.AddGrade(5); g.myPlayerInfo.AddMoney(10000); });
+		GameManager gm = TestGame.Office(g => { g.myPlayerInfo.AddGrade(5); g.myPlayerInfo.AddMoney(10000); });
 		PlayerInfo p = gm.myPlayerInfo;
 		var lists = new (string click, Func<int> count, Func<int, int> price, Func<float> stat)[]
 		{
@@ -212,7 +189,7 @@ public class BottomBarTests
 			Assert.Equal(money - price, p.money);
 			Assert.NotEqual(stat, l.stat());
 			Assert.Contains(Label("moneyLabel", p.money.ToString()), Host.Screen());
-			UpgradeViewItem bought = Newest<UpgradeViewPopup>().grid.transform.GetChild(count).GetComponent<UpgradeViewItem>();
+			UpgradeViewItem bought = TestGame.Newest<UpgradeViewPopup>().grid.transform.GetChild(count).GetComponent<UpgradeViewItem>();
 			Assert.True(bought.m_completeGroup.activeSelf);
 			Host.Run("click UpgradeViewPopup.Close");
 			Assert.Contains("UpgradePopup", Host.Screen());
@@ -223,7 +200,7 @@ public class BottomBarTests
 	[Fact]
 	public void UpgradeWithoutEnoughMoneyOffersTheShop()
 	{
-		GameManager gm = Office();
+		GameManager gm = TestGame.Office();
 		Host.Run("click UIBottom.OnClickUpgrade");
 		Host.Run("click UpgradePopup.OnClickWork");
 		Host.Run("click UpgradeViewItem#1.OnClickScrollViewItem");
@@ -241,7 +218,7 @@ public class BottomBarTests
 	[Fact]
 	public void LeadershipStaysLockedBelowTheBestGradeSix()
 	{
-		Office(g => g.myPlayerInfo.AddGrade(4));
+		TestGame.Office(g => g.myPlayerInfo.AddGrade(4));
 		Host.Run("click UIBottom.OnClickUpgrade");
 		Host.Run("click UpgradePopup.OnClickLeaderShip");
 		string s = Host.Screen();
@@ -252,13 +229,13 @@ public class BottomBarTests
 	[Fact]
 	public void CollectionShowsGradesAndEndingsWithProgressLocksNewMarksAndDetails()
 	{
-		GameManager gm = Office(g => { g.myPlayerInfo.AddGrade(1); g.AddMyRetirement(101, true); });
-		UIBottom bottom = Newest<UIBottom>();
+		GameManager gm = TestGame.Office(g => { g.myPlayerInfo.AddGrade(1); g.AddMyRetirement(101, true); });
+		UIBottom bottom = TestGame.Newest<UIBottom>();
 		Assert.True(bottom.m_btnCollectionNewImg.gameObject.activeSelf);
 		Host.Run("click UIBottom.OnClickCollection");
 		Host.Run("click CollectionPopup.OnClickGrade");
 		Assert.Contains(Label("percentLabel", (int)(2f / gm.gradeDataList.Count * 100) + " %"), Host.Screen());
-		CollectionViewItem row = Newest<CollectionViewPopup>().grid.transform.GetChild(0).GetComponent<CollectionViewItem>();
+		CollectionViewItem row = TestGame.Newest<CollectionViewPopup>().grid.transform.GetChild(0).GetComponent<CollectionViewItem>();
 		Assert.False(row.questionImgList[1].gameObject.activeSelf);
 		Assert.True(row.questionImgList[2].gameObject.activeSelf);	// grade 3 not reached
 		Host.Run("click CollectionViewItem#1.OnClickItem02");
@@ -268,7 +245,7 @@ public class BottomBarTests
 
 		Host.Run("click CollectionPopup.OnClickRetirement");
 		Assert.Contains(Label("percentLabel", (int)(1f / (gm.retirementDataList.Count - 1) * 100) + " %"), Host.Screen());
-		Transform grid = Newest<CollectionViewPopup>().grid.transform;
+		Transform grid = TestGame.Newest<CollectionViewPopup>().grid.transform;
 		for (int r = 0; r < grid.childCount; r++)
 			for (int c = 0; c < 3; c++)
 			{
@@ -330,7 +307,7 @@ public class BottomBarTests
 		Assert.False(gm.isCheckPartTimeJobTime);
 		Host.Run("click CommonPopup.Close");
 		Host.Run("click UIBottom.OnClickPartTimeJob");
-		Assert.True(Newest<PartTimeJobPopup>().btnOkSprie.gameObject.activeSelf);
+		Assert.True(TestGame.Newest<PartTimeJobPopup>().btnOkSprie.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

@@ -10,20 +10,11 @@ public class EventAndEndTests
 	PlayerInfo p;
 	GameMain main;
 
-	// A saved game at the given grade goes to the office from the title; tutorials seen, chance endings spare the player.
+	// A saved game at the given grade goes to the office from the title.
 	void Office(int grade = 1)
 	{
-		gm = TestGame.Load();
+		gm = TestGame.Office(TestGame.Spared(grade));
 		p = gm.myPlayerInfo;
-		p.AddGrade(grade - 1);
-		foreach (eTutorialType t in new[] { eTutorialType.HelpColleague, eTutorialType.LearnSleep, eTutorialType.AutoHelp, eTutorialType.Retirement })
-			gm.SetTutorialCheck((int)t, true);
-		for (int i = (int)eGameEndType.NotWork; i <= (int)eGameEndType.LowRankEmployeeAnger; i++)
-			gm.ChangeRetirementPercent(i, 100);
-		EncryptedPlayerPrefs.SetInt("isSkipOpening", 1);
-		Host.Run("wait 3");
-		Host.Run("click StartMenu.OnClickPlayGame");
-		Host.Run("wait 5");
 		main = GameObject.Find("GameMain").GetComponent<GameMain>();
 	}
 
@@ -52,11 +43,6 @@ public class EventAndEndTests
 	T Callback<T>() where T : Delegate
 	{
 		return (T)Delegate.CreateDelegate(typeof(T), main, "ShowEventStory");
-	}
-
-	static T Newest<T>() where T : Component
-	{
-		return EngineHost.AllObjects.Select(o => o.GetComponent<T>()).Last(c => c != null);
 	}
 
 	// Runs the end sequence out, then restarts past the double-severance offer.
@@ -159,7 +145,7 @@ public class EventAndEndTests
 		Host.Run("back");	// going home early: the roll ends the game
 		Assert.True(gm.isGameEnd);
 		Assert.Equal(pay, p.money);
-		GameEndPopup end = Newest<GameEndPopup>();
+		GameEndPopup end = TestGame.Newest<GameEndPopup>();
 		Host.Run("wait 3.5");
 		end.OnClickSkip();	// too early: the fill panel is still running
 		Assert.False(end.endTextList[4].gameObject.activeSelf);

@@ -9,21 +9,11 @@ public class OfficeTests
 	PlayerInfo p;
 	GameMain main;
 
-	// A saved game at the given grade goes to the office from the title; the tutorials are seen and the chance
-	// endings not under test always spare the player.
+	// A saved game at the given grade goes to the office from the title.
 	void Office(int grade = 1)
 	{
-		gm = TestGame.Load();
+		gm = TestGame.Office(TestGame.Spared(grade));
 		p = gm.myPlayerInfo;
-		p.AddGrade(grade - 1);
-		foreach (eTutorialType t in new[] { eTutorialType.HelpColleague, eTutorialType.LearnSleep, eTutorialType.AutoHelp })
-			gm.SetTutorialCheck((int)t, true);
-		for (int i = (int)eGameEndType.NotWork; i <= (int)eGameEndType.LowRankEmployeeAnger; i++)
-			gm.ChangeRetirementPercent(i, 100);
-		EncryptedPlayerPrefs.SetInt("isSkipOpening", 1);
-		Host.Run("wait 3");
-		Host.Run("click StartMenu.OnClickPlayGame");
-		Host.Run("wait 5");
 		main = GameObject.Find("GameMain").GetComponent<GameMain>();
 	}
 

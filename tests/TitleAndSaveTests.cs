@@ -7,13 +7,6 @@ using Xunit;
 // The title, Loading and the interview, then the local save, time away and notifications, each run from the title.
 public class TitleAndSaveTests
 {
-	// Frames until the scene is on (Loading takes 3 to 5 s).
-	static void WaitScene(eSceneType scene)
-	{
-		for (int i = 0; i < 40 && Application.loadedLevel != (int)scene; i++) Host.Run("wait 0.25");
-		Assert.Equal((int)scene, Application.loadedLevel);
-	}
-
 	// The start button, once the logo and the title animation are over.
 	static void PressStart()
 	{
@@ -28,28 +21,13 @@ public class TitleAndSaveTests
 		return string.Format("{0}:{1}:{2}:{3}:{4}:{5}", t.Year, t.Month, t.Day, t.Hour, t.Minute, t.Second);
 	}
 
-	// A saved game past the interview (changed by `play` first) with its saved time rewritten; the phone restarts
-	// and the title's start leads into the office.
-	static GameManager Office(Action<GameManager> play, string saveTime)
-	{
-		GameManager gm = TestGame.Load();
-		if (play != null) play(gm);
-		gm.SaveGameData();
-		EncryptedPlayerPrefs.SetInt("isSkipOpening", 1);
-		EncryptedPlayerPrefs.SetString("saveTime", saveTime);
-		TestGame.Start(TestGame.DataDir);
-		PressStart();
-		WaitScene(eSceneType.GameMain);
-		return Singleton<GameManager>.instance;
-	}
-
 	// The interview with its chance forced (as Opening's debug buttons do), answered by a tap once the story is typed.
 	static GameManager Interview(float percent)
 	{
 		GameManager gm = TestGame.Load();
 		gm.ChangeRetirementPercent(1, percent);
 		PressStart();
-		WaitScene(eSceneType.Opening);
+		TestGame.WaitScene(eSceneType.Opening);
 		Host.Run("wait 3.5");
 		Host.Run("click Opening.OnClickBackgrond");	// while the story types: ignored
 		Assert.DoesNotContain("PromotionPopup", Host.Screen());
@@ -79,7 +57,7 @@ public class TitleAndSaveTests
 
 		Host.Run("click StartMenu.OnClickPlayGame");
 		Assert.Contains("loadingLabel: \"Loading\"", Host.Screen());
-		WaitScene(eSceneType.Opening);
+		TestGame.WaitScene(eSceneType.Opening);
 		Host.Run("wait 8");
 		string story = Host.Screen();
 		Assert.Contains("storyLabel: \"" + string.Format(LocalizationManager.GetTermTranslation("OpeningStory01"), 1) + "\"", story);
@@ -100,7 +78,7 @@ public class TitleAndSaveTests
 		Assert.Matches(@"character: \[Character_\d\d_\d\d_1\]", loading);
 		Assert.Contains("music: StartMenuBGM", loading);
 
-		WaitScene(eSceneType.GameMain);
+		TestGame.WaitScene(eSceneType.GameMain);
 		Assert.Contains("music: GameMainBGM", Host.Screen());
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -115,7 +93,7 @@ public class TitleAndSaveTests
 		Assert.Equal(1, EncryptedPlayerPrefs.GetInt("isSkipOpening", 0));
 
 		Host.Run("click PromotionSuccessPopup.Close");
-		WaitScene(eSceneType.NewGame);	// the office scene
+		TestGame.WaitScene(eSceneType.NewGame);	// the office scene
 		Assert.Contains("music: GameMainBGM", Host.Screen());
 		Assert.Equal(1, gm.myPlayerInfo.level);
 		Assert.Empty(EngineHost.Errors);
@@ -138,7 +116,7 @@ public class TitleAndSaveTests
 		Host.Run("click ResultPopup.OnClickReStart");
 		Assert.Equal((int)eSceneType.Loading, Application.loadedLevel);
 
-		WaitScene(eSceneType.Opening);
+		TestGame.WaitScene(eSceneType.Opening);
 		Assert.Contains("skipLabel", Host.Screen());	// from level 2 on
 		Host.Run("wait 8");
 		Assert.Contains(string.Format(LocalizationManager.GetTermTranslation("OpeningStory02"), 2), Host.Screen());
@@ -183,21 +161,21 @@ public class TitleAndSaveTests
 		gm = TestGame.Load(TestGame.DataDir);
 		Assert.Equal(gm.initPlayerData.money, gm.myPlayerInfo.money);
 		PressStart();
-		WaitScene(eSceneType.Opening);
+		TestGame.WaitScene(eSceneType.Opening);
 		Assert.Empty(EngineHost.Errors);
 	}
 
 	[Fact]
 	public void ProgressIsKeptAcrossARestartByPauseAndByQuit()
 	{
-		GameManager gm = Office(null, Ago(TimeSpan.Zero));
+		GameManager gm = TestGame.Office(null, Ago(TimeSpan.Zero));
 		string dir = TestGame.DataDir;
 		gm.myPlayerInfo.AddMoney(1234);
 		Host.Run("pause");
 		Assert.Equal(1234, TestGame.Load(dir).myPlayerInfo.money);
 
 		PressStart();
-		WaitScene(eSceneType.GameMain);
+		TestGame.WaitScene(eSceneType.GameMain);
 		Singleton<GameManager>.instance.myPlayerInfo.AddLevel(1);
 		Host.Run("quit");
 		PlayerInfo p = TestGame.Load(dir).myPlayerInfo;
@@ -208,12 +186,12 @@ public class TitleAndSaveTests
 	[Fact]
 	public void OfflineHPRechargesByTheTimeAwayOnceAndNotForAnUnreadableTime()
 	{
-		GameManager gm = Office(g => g.myPlayerInfo.MinusHP(100), Ago(TimeSpan.FromSeconds(30)));
+		GameManager gm = TestGame.Office(g => g.myPlayerInfo.MinusHP(100), Ago(TimeSpan.FromSeconds(30)));
 		Assert.InRange(gm.myPlayerInfo.hp, 30, 39);	// a point a second away, plus the seconds the restart took
 		Host.Run("wait 2.1");	// the top bar shows it from its next refill on
 		Assert.Matches("hpStatusLabel: \"(3\\d|40)/100\"", Host.Screen());
 
-		gm = Office(g => g.myPlayerInfo.MinusHP(100), "2020:1:1");
+		gm = TestGame.Office(g => g.myPlayerInfo.MinusHP(100), "2020:1:1");
 		Assert.Equal(0, gm.myPlayerInfo.hp);
 		Assert.Empty(EngineHost.Errors);
 	}
@@ -222,10 +200,10 @@ public class TitleAndSaveTests
 	public void TwoDaysAwayMayEndTheGameButOneDayDoesNot()
 	{
 		Action<GameManager> sure = g => g.ChangeRetirementPercent(g.GetRetirementIndex(eGameEndType.LongTimeNoSee, 12), 0f);
-		GameManager gm = Office(sure, Ago(TimeSpan.FromDays(1)));
+		GameManager gm = TestGame.Office(sure, Ago(TimeSpan.FromDays(1)));
 		Assert.False(gm.isGameEnd);
 
-		gm = Office(sure, Ago(TimeSpan.FromDays(2.1)));
+		gm = TestGame.Office(sure, Ago(TimeSpan.FromDays(2.1)));
 		Assert.True(gm.isGameEnd);
 		Host.Run("wait 15");
 		Assert.Contains(LocalizationManager.GetTermTranslation("RetirementTitle12"), Host.Screen());

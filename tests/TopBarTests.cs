@@ -12,19 +12,10 @@ public class TopBarTests
 		return output;
 	}
 
-	// A saved game past the interview (help/sleep/settings tutorials seen); the phone restarts and the title's start
-	// leads through Loading into the office.
+	// The office with the help, sleep and settings tutorials seen.
 	static GameManager Office(string dataDir = null)
 	{
-		GameManager gm = TestGame.Load(dataDir);
-		foreach (int page in new int[] { 1, 2, 9 }) gm.SetTutorialCheck(page, true);
-		EncryptedPlayerPrefs.SetInt("isSkipOpening", 1);
-		gm.SaveGameData();
-		TestGame.Start(TestGame.DataDir);
-		Run("wait 5", "click StartMenu.OnClickPlayGame");
-		for (int i = 0; i < 40 && Application.loadedLevel != (int)eSceneType.GameMain; i++) Host.Run("wait 0.25");
-		Assert.Equal((int)eSceneType.GameMain, Application.loadedLevel);
-		return Singleton<GameManager>.instance;
+		return TestGame.Office(gm => { foreach (int page in new int[] { 1, 2, 9 }) gm.SetTutorialCheck(page, true); }, null, dataDir);
 	}
 
 	// The camera's roll forced to a secret spill (the ending's survival chance set to 0); the game-end popup runs out.
