@@ -4,20 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // Event stories, hidden sub-grades, the game end with its result, and voluntary retirement, entered from the title.
-public class EventAndEndTests
+public class EventAndEndTests : InOffice
 {
-	GameManager gm;
-	PlayerInfo p;
-	GameMain main;
-
-	// A saved game at the given grade goes to the office from the title.
-	void Office(int grade = 1)
-	{
-		gm = TestGame.Office(TestGame.Spared(grade));
-		p = gm.myPlayerInfo;
-		main = GameObject.Find("GameMain").GetComponent<GameMain>();
-	}
-
 	// The given story is asked as GameMain.StartEventStory asks a random one, and the player taps the "?".
 	void Ask(int story)
 	{

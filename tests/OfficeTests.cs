@@ -3,20 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // The office (GameMain): work from seniors, the desk and HP, juniors, promotion and fever time, entered from the title.
-public class OfficeTests
+public class OfficeTests : InOffice
 {
-	GameManager gm;
-	PlayerInfo p;
-	GameMain main;
-
-	// A saved game at the given grade goes to the office from the title.
-	void Office(int grade = 1)
-	{
-		gm = TestGame.Office(TestGame.Spared(grade));
-		p = gm.myPlayerInfo;
-		main = GameObject.Find("GameMain").GetComponent<GameMain>();
-	}
-
 	// Waits until a senior asks for help and takes the work as a tap on them would.
 	Character HelpASenior()
 	{

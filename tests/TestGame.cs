@@ -72,3 +72,18 @@ public static class TestGame
 		return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(here)), path);
 	}
 }
+
+// Tests that play in the office at a given grade, with the chance endings not under test sparing the player.
+public abstract class InOffice
+{
+	protected GameManager gm;
+	protected PlayerInfo p;
+	protected GameMain main;
+
+	protected void Office(int grade = 1)
+	{
+		gm = TestGame.Office(TestGame.Spared(grade));
+		p = gm.myPlayerInfo;
+		main = GameObject.Find("GameMain").GetComponent<GameMain>();
+	}
+}
