@@ -7,7 +7,6 @@ using UnityEngine;
 public class ScheduledNotification
 {
 	public int id;
-	public string title;
 	public string message;
 	public int delay;	// seconds from scheduling
 }
@@ -22,7 +21,6 @@ public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManage
 	{
 		ScheduledNotification n = new ScheduledNotification();
 		n.id = ++_lastId;
-		n.title = title;
 		n.message = message;
 		n.delay = seconds;
 		notifications.Add(n);

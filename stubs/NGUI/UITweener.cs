@@ -6,16 +6,13 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-// A finished handler: an Action, or a public/private parameterless method named on a component (as scenes wire it).
+// A finished handler: a public/private parameterless method named on a component (as scenes wire it).
 // Serializable so that Instantiate copies it with its target remapped to the copy.
 [Serializable]
 public class EventDelegate
 {
-	Action mAction;
 	MonoBehaviour mTarget;
 	string mMethodName;
-
-	public EventDelegate(Action action) { mAction = action; }
 
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
@@ -25,11 +22,6 @@ public class EventDelegate
 
 	public void Execute()
 	{
-		if (mAction != null)
-		{
-			mAction();
-			return;
-		}
 		if (mTarget == null)
 			return;
 		for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
@@ -47,9 +39,6 @@ public class EventDelegate
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -75,15 +64,7 @@ public abstract class UITweener : MonoBehaviour
 		float step = duration > 0f ? Time.deltaTime / duration : 1f;
 		mFactor += mForward ? step : -step;
 
-		if (style == Style.Loop && mFactor > 1f)
-			mFactor -= (float)Math.Floor(mFactor);
-		else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
-		{
-			mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-			mForward = !mForward;
-		}
-
-		bool done = style == Style.Once && (mForward ? mFactor >= 1f : mFactor <= 0f);
+		bool done = mForward ? mFactor >= 1f : mFactor <= 0f;
 		mFactor = Math.Clamp(mFactor, 0f, 1f);
 		OnUpdate(mFactor);
 		if (done)

@@ -27,7 +27,7 @@ public class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
+	public enum AspectRatioSource { Free, BasedOnHeight = 2 }
 
 	public Color color = Color.white;
 	public int depth;
@@ -46,12 +46,7 @@ public class UIWidget : UIRect
 	public int width
 	{
 		get { return mWidth; }
-		set
-		{
-			mWidth = value;
-			if (mKeep == AspectRatioSource.BasedOnWidth)
-				mHeight = (int)Math.Round(mWidth / aspectRatio);
-		}
+		set { mWidth = value; }
 	}
 
 	public int height

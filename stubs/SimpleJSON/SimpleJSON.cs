@@ -57,7 +57,6 @@ namespace SimpleJSON
 		public string Value
 		{
 			get { return mText; }
-			set { Set(value, value == null ? JsonValueKind.Null : JsonValueKind.String); }
 		}
 
 		public int AsInt

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public const float FrameTime = 1f / 30f;
 
 		static string s_dataDir;
-		static string s_resourcesDir;
 
 		/// <summary>Folder for PlayerPrefs and service stand-ins: env GAME_DATA_DIR, else ~/.officegame; created on demand. Settable.</summary>
 		public static string DataDir
@@ -31,18 +30,17 @@ namespace UnityEngine
 			set { s_dataDir = value; }
 		}
 
-		/// <summary>Folder that Resources.Load reads files from: &lt;output&gt;/Resources unless set.</summary>
+		/// <summary>Folder that Resources.Load reads files from: &lt;output&gt;/Resources.</summary>
 		public static string ResourcesDir
 		{
-			get { return string.IsNullOrEmpty(s_resourcesDir) ? Path.Combine(AppContext.BaseDirectory, "Resources") : s_resourcesDir; }
-			set { s_resourcesDir = value; }
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
 		/// <summary>Called (at the end of the frame) with the index given to Application.LoadLevel, after the old scene is destroyed.</summary>
 		public static Action<int> SceneLoader;
 		/// <summary>Asked by Resources.Load for paths that are not files (e.g. "Prefabs/CommonPopup"); return null if unknown.</summary>
 		public static Func<string, Object> PrefabSource;
-		/// <summary>Debug.Log/LogWarning/LogError print only while this is true.</summary>
+		/// <summary>Debug.Log/LogError print only while this is true.</summary>
 		public static bool Log;
 		/// <summary>Set by Application.Quit() and by Quit().</summary>
 		public static bool Quitting;
@@ -424,11 +422,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			s_invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-		}
-
-		internal static bool HasInvoke(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
 		}
 
 		static void RunInvokes()

@@ -26,8 +26,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static implicit operator bool(Object o) { return !IsNull(o); }
-
 		public override bool Equals(object other)
 		{
 			if (other != null && !(other is Object)) return false;
@@ -199,8 +197,6 @@ namespace UnityEngine
 		internal bool m_isPrefab;
 		internal bool m_keep;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -210,13 +206,7 @@ namespace UnityEngine
 			EngineHost.s_objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		/// <summary>Active itself and all its parents (also for prefab assets, which still never get lifecycle messages).</summary>
@@ -340,7 +330,6 @@ namespace UnityEngine
 			set { if (ReferenceEquals(m_gameObject, null)) base.name = value; else m_gameObject.name = value; }
 		}
 
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
@@ -364,9 +353,7 @@ namespace UnityEngine
 			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
-
-		public void SetParent(Transform p, bool worldPositionStays)
+		public void SetParent(Transform p)
 		{
 			if (ReferenceEquals(p, m_parent)) return;
 			if (m_parent != null) m_parent.m_children.Remove(this);
@@ -375,41 +362,9 @@ namespace UnityEngine
 			if (!m_gameObject.m_destroyed && !m_gameObject.IsAsset) EngineHost.Refresh(m_gameObject);
 		}
 
-		public Transform root { get { return m_gameObject.Root.m_transform; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(m_children).GetEnumerator(); }
-
-		/// <summary>World position from the local positions and scales of the parents (no rotation).</summary>
-		public Vector3 position
-		{
-			get { return m_parent == null ? localPosition : m_parent.TransformPoint(localPosition); }
-			set
-			{
-				if (m_parent == null) { localPosition = value; return; }
-				Vector3 pp = m_parent.position, s = m_parent.LossyScale;
-				localPosition = new Vector3(Div(value.x - pp.x, s.x), Div(value.y - pp.y, s.y), Div(value.z - pp.z, s.z));
-			}
-		}
-
-		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-		Vector3 LossyScale
-		{
-			get
-			{
-				Vector3 s = localScale;
-				if (m_parent == null) return s;
-				Vector3 p = m_parent.LossyScale;
-				return new Vector3(s.x * p.x, s.y * p.y, s.z * p.z);
-			}
-		}
-
-		Vector3 TransformPoint(Vector3 local)
-		{
-			Vector3 s = LossyScale, p = position;
-			return new Vector3(p.x + local.x * s.x, p.y + local.y * s.y, p.z + local.z * s.z);
-		}
 	}
 
 	public class Behaviour : Component
@@ -430,8 +385,6 @@ namespace UnityEngine
 				else EngineHost.Disable(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && !ReferenceEquals(m_gameObject, null) && m_gameObject.activeInHierarchy; } }
 	}
 
 	/// <summary>Messages found by name on the most-derived class (any visibility, no parameters): Awake, OnEnable, Start, Update,
@@ -451,15 +404,11 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { EngineHost.CancelInvokes(this, methodName); }
 
-		public bool IsInvoking() { return EngineHost.HasInvoke(this, null); }
-
-		public bool IsInvoking(string methodName) { return EngineHost.HasInvoke(this, methodName); }
-
 		/// <summary>Runs the routine at once up to its first yield; null if the object is inactive (as Unity).</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			EngineHost.Routine r = EngineHost.StartRoutine(this, routine, null);
-			return r == null ? null : new Coroutine(r);
+			return r == null ? null : new Coroutine();
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -477,12 +426,10 @@ namespace UnityEngine
 			}
 			IEnumerator e = EngineHost.Call(this, m, null, methodName) as IEnumerator;
 			EngineHost.Routine r = EngineHost.StartRoutine(this, e, methodName);
-			return r == null ? null : new Coroutine(r);
+			return r == null ? null : new Coroutine();
 		}
 
 		/// <summary>Stops the coroutines of this behaviour that were started by that method name.</summary>
 		public void StopCoroutine(string methodName) { EngineHost.StopRoutines(this, methodName); }
-
-		public void StopAllCoroutines() { EngineHost.StopRoutines(this, null); }
 	}
 }

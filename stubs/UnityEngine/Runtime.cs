@@ -29,10 +29,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return EngineHost.FrameTime; } }
-		public static float unscaledDeltaTime { get { return EngineHost.FrameTime; } }
-		public static float time { get { return (float)EngineHost.s_time; } }
-		public static float realtimeSinceStartup { get { return (float)EngineHost.s_time; } }
-		public static int frameCount { get { return EngineHost.s_frame; } }
 	}
 
 	public static class Input
@@ -52,14 +48,11 @@ namespace UnityEngine
 
 		/// <summary>Both ends inclusive.</summary>
 		public static float Range(float min, float max) { return min + (float)(s_rng.NextDouble() * (max - min)); }
-
-		public static float value { get { return (float)s_rng.NextDouble(); } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { if (EngineHost.Log) Console.WriteLine("[log] " + message); }
-		public static void LogWarning(object message) { if (EngineHost.Log) Console.WriteLine("[warning] " + message); }
 		public static void LogError(object message) { if (EngineHost.Log) Console.WriteLine("[error] " + message); }
 	}
 
@@ -94,8 +87,6 @@ namespace UnityEngine
 			}
 			return EngineHost.PrefabSource == null ? null : EngineHost.PrefabSource(path);
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 
 		public static void UnloadUnusedAssets() { }
 	}
@@ -187,12 +178,6 @@ namespace UnityEngine
 			if (Values.Remove(key)) Save();
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
-
 		public static void Save()
 		{
 			Dictionary<string, string> values = Values;
@@ -215,8 +200,7 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal EngineHost.Routine m_routine;
-		internal Coroutine(EngineHost.Routine r) { m_routine = r; }
+		internal Coroutine() { }
 	}
 
 	public class TextAsset : Object
@@ -254,7 +238,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		bool m_playing;
 		double m_end;
 
@@ -269,16 +252,11 @@ namespace UnityEngine
 		public void Stop() { m_playing = false; }
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; protected set; }
-		public int height { get; protected set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 	}
@@ -297,16 +275,10 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
 	}
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public bool Play()
-		{
-			isPlaying = true;
-			return true;
-		}
+		public bool Play() { return true; }
 	}
 }
