@@ -120,7 +120,7 @@ public class Character : CharacterBase
         }
 
         m_helpMinTime = data.helpMinTime;
-        m_helpMaxTime = data.helpMaxTime;
+        m_helpMaxTime = data.helpMaxTime - Singleton<GameManager>.instance.myPlayerInfo.minusHelpMaxTime;
 
         m_state = state;
 
@@ -416,7 +416,7 @@ public class Character : CharacterBase
         GradeData data = Singleton<GameManager>.instance.GetGradeData(grade);
 
         m_helpMinTime = data.helpMinTime;
-        m_helpMaxTime = data.helpMaxTime;
+        m_helpMaxTime = data.helpMaxTime - Singleton<GameManager>.instance.myPlayerInfo.minusHelpMaxTime;
 
         SetTime();
 

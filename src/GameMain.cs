@@ -914,6 +914,7 @@ public class GameMain : MonoBehaviour
 		// At grade 12 only voluntary retirement may end the game.
 		if(m_myPlayerInfo.grade == 12 && type != eGameEndType.VolunteeredRetirement)
 		{
+			m_isClickBackButton = false;
 			Singleton<GameManager>.instance.SetGameResume();
 			return;
 		}

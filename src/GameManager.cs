@@ -1325,7 +1325,7 @@ public class GameManager : Singleton<GameManager> {
 			return null;
 		}
 		
-		if (myPlayerInfo.level < this.etcData.repeatOpeningNum) {
+		if (myPlayerInfo.level <= this.etcData.repeatOpeningNum) {
 			return m_openingStoryDataList [myPlayerInfo.level-1];
 		} else {
 			int randomIdx = UnityEngine.Random.Range (this.etcData.repeatOpeningNum, m_openingStoryDataList.Count);

@@ -241,6 +241,7 @@ public class ResultPopup : UIBase
 		else
 		{
 			Debug.Log("ResultPopup:: OnProductPurchased - Product Purchase Failed. " + result.response + ", " + result.message);
+			Singleton<PopupManager>.instance.Close<WaitingPopup>();
 			if(result.response == 7)	// BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED
 				OnProcessingPurchasedProduct(result.purchase);
 		}

@@ -576,8 +576,8 @@ public class UpgradeViewPopup : UIBase
                     {
                         // Current HP rises by the same amount as max HP, so the gain is usable
                         // straight away instead of only raising the cap.
-                        GameManager.instance.myPlayerInfo.AddHP(data.upgradeHP);
                         GameManager.instance.myPlayerInfo.AddMaxHP(data.upgradeHP);
+                        GameManager.instance.myPlayerInfo.AddHP(data.upgradeHP);
                         break;
                     }
                 case eUpgradeHPType.UpgradeHPChargeQuantity:

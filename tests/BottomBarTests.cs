@@ -188,6 +188,7 @@ public class BottomBarTests
 			Assert.Equal(count + 1, l.count());
 			Assert.Equal(money - price, p.money);
 			Assert.NotEqual(stat, l.stat());
+			Assert.Equal(p.maxHP, p.hp);	// bought at full HP, an HP row stays full
 			Assert.Contains(Label("moneyLabel", p.money.ToString()), Host.Screen());
 			UpgradeViewItem bought = TestGame.Newest<UpgradeViewPopup>().grid.transform.GetChild(count).GetComponent<UpgradeViewItem>();
 			Assert.True(bought.m_completeGroup.activeSelf);

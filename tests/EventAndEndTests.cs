@@ -160,6 +160,12 @@ public class EventAndEndTests : InOffice
 	public void PresidentMayDismissTheRetirementPromptOrRetireToTheTitle()
 	{
 		Office(12);
+		gm.ChangeRetirementPercent((int)eGameEndType.EarlyLeaveWork, 0);
+		Host.Run("back");	// the early-leave roll is skipped at the top
+		gm.ChangeRetirementPercent((int)eGameEndType.EarlyLeaveWork, 100);
+		Host.Run("back");
+		Assert.Contains("\"Go home\"", Host.Screen());
+		Host.Run("click CommonPopup.Close");
 		Host.Run("click UITop.OnClickVolunteer");
 		Assert.True(gm.isGamePause);
 		Assert.Contains("\"Retire\"", Host.Screen());

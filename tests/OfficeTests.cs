@@ -15,6 +15,8 @@ public class OfficeTests : InOffice
 		return boss;
 	}
 
+	static float HelpMaxTime(Character c) { return (float)typeof(Character).GetField("m_helpMaxTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(c); }
+
 	static string Top(string label) { return Host.Screen().Split('\n').First(l => l.Contains(label + ":")).Trim(); }
 
 	[Fact]
@@ -170,8 +172,10 @@ public class OfficeTests : InOffice
 		Assert.Equal(hp, p.hp);
 		Host.Run("wait 6");
 		Assert.Matches("EmployerCharacter: .*\n +m_text: \"", Host.Screen());
+		p.AddMinusHelpMaxTime(1);	// the Work list's help-wait row
 		Host.Run("wait 14");
 		Assert.False(gm.isFeverTime);
+		Assert.All(main.characterList, c => Assert.Equal(gm.GetGradeData(c.grade).helpMaxTime - 1, HelpMaxTime(c)));
 		Assert.False(main.employerChar.gameObject.activeSelf);
 		Assert.Contains("music: GameMainBGM", Host.Screen());
 		Assert.Empty(EngineHost.Errors);

@@ -111,8 +111,12 @@ public class TitleAndSaveTests
 		Host.Run("wait 10");	// the ending, then the retirement-rate tutorial the first time
 		Host.Run("click TutorialPopup.Close");
 		Assert.Contains("ResultPopup(Clone)", Host.Screen());
-		Host.Run("click ResultPopup.OnClickReStart");	// the double-severance offer first
-		Host.Run("click CommonPopup.Close");
+		Host.Run("click ResultPopup.OnClickReStart");	// the double-severance offer first, bought unpaid
+		Host.Run("click CommonPopup.ClickOk");
+		Host.Run("wait 0.5");
+		Host.Run("click CommonPopup.ClickOk");
+		Host.Run("wait 1");
+		Assert.DoesNotContain("Please wait.", Host.Screen());
 		Host.Run("click ResultPopup.OnClickReStart");
 		Assert.Equal((int)eSceneType.Loading, Application.loadedLevel);
 
@@ -120,6 +124,13 @@ public class TitleAndSaveTests
 		Assert.Contains("skipLabel", Host.Screen());	// from level 2 on
 		Host.Run("wait 8");
 		Assert.Contains(string.Format(LocalizationManager.GetTermTranslation("OpeningStory02"), 2), Host.Screen());
+		gm.ChangeRetirementPercent(1, 0f);
+		Host.Run("click Opening.OnClickBackgrond");
+		Host.Run("wait 20");
+		Host.Run("click ResultPopup.OnClickReStart");
+		TestGame.WaitScene(eSceneType.Opening);
+		Host.Run("wait 8");
+		Assert.Contains(string.Format(LocalizationManager.GetTermTranslation("OpeningStory03"), 3), Host.Screen());
 		Assert.Empty(EngineHost.Errors);
 	}
 
