@@ -374,13 +374,14 @@ public class Character : CharacterBase
     }
 
     /// <summary>
-    /// Fever time: juniors stop sleeping, and others stand by unless they are already asking for
-    /// help. Help timing becomes 0 to 4 seconds.
+    /// Fever time: juniors stop sleeping or asking, and others stand by unless they are already
+    /// asking for help. Help timing becomes 0 to 4 seconds.
     /// </summary>
     public void StartFeverTime()
     {
         if (m_rankType == eRankType.LowRank)
         {
+            EndEventStory();
             if (m_state == eState.Sleep || m_state == eState.SleepEmergency)
             {
                 m_state = eState.StandBy;
@@ -401,7 +402,8 @@ public class Character : CharacterBase
         m_helpMinTime = 0f;
         m_helpMaxTime = 4f;
 
-        // Juniors keep their current timer. Only seniors and equals restart with the fever range.
+        // Juniors keep their current timer, unless a question just ended. Only seniors and equals
+        // restart with the fever range.
         if (m_rankType != eRankType.LowRank)
         {
             SetTime();

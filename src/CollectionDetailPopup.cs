@@ -47,6 +47,7 @@ public class CollectionDetailPopup : UIBase
                     twoGroup.SetActive(true);
                     descriptionLabel2.text   = desc;
                     subDescLabel.text   = subDusc;
+                    subDescLabel.gameObject.SetActive(true);
                 }
                 break;
 
@@ -89,6 +90,7 @@ public class CollectionDetailPopup : UIBase
                     twoGroup.SetActive(true);
                     descriptionLabel2.text   = desc;
                     subDescLabel.text   = subDusc;
+                    subDescLabel.gameObject.SetActive(true);
                 }
                 break;
         }

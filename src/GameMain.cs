@@ -443,6 +443,7 @@ public class GameMain : MonoBehaviour
 	{
 		myCharcter.OnClickMyCharacter();
 		// Returning to the desk cancels a pending ReturnMyDesk return.
+		StopCoroutine("ReturnMyDesk");
 		myCharcter.MoveMyPosition(m_myPlayerInfo.grade);
 		m_isStanbyReturn = false;
 
@@ -1825,9 +1826,14 @@ public class GameMain : MonoBehaviour
 				SA_Singleton<AndroidAdMobController>.instance.SetInterstisialsUnitID(INTERSTITIAL_UNITY_ID);
 			
 			if(m_bottomAD != null)
+			{
 				m_bottomAD.Hide();
+				SA_Singleton<AndroidAdMobController>.instance.DestroyBanner(m_bottomAD.id);
+			}
 			
 			m_bottomAD = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.BANNER);
+			m_bottomAD.OnLoadedAction += OnLoadedAction;
+			m_bottomAD.OnFailedLoadingAction += OnFailedLoadingAction;
 			m_bottomAD.Show();
 		}
 		else
@@ -1835,9 +1841,14 @@ public class GameMain : MonoBehaviour
 			SA_Singleton<AndroidAdMobController>.instance.Init(BANNERS_UNITY_ID, INTERSTITIAL_UNITY_ID);
 			
 			if(m_bottomAD != null)
+			{
 				m_bottomAD.Hide();
+				SA_Singleton<AndroidAdMobController>.instance.DestroyBanner(m_bottomAD.id);
+			}
 			
 			m_bottomAD = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.BANNER);
+			m_bottomAD.OnLoadedAction += OnLoadedAction;
+			m_bottomAD.OnFailedLoadingAction += OnFailedLoadingAction;
 			m_bottomAD.Show();
 		}
 	}

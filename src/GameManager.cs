@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Security.Cryptography;
 using System.IO;
 using UnityEngine;
@@ -1137,7 +1138,7 @@ public class GameManager : Singleton<GameManager> {
 				retirementPercentsStr += ",";
 			}
 
-			retirementPercentsStr += key + "=" + m_retirementPercentList[key];
+			retirementPercentsStr += key + "=" + m_retirementPercentList[key].ToString(CultureInfo.InvariantCulture);
 
 			count++;
 		}
@@ -1153,7 +1154,7 @@ public class GameManager : Singleton<GameManager> {
 				initStr += ",";
 			}
 			
-			initStr += data.index + "=" + data.percent;
+			initStr += data.index + "=" + data.percent.ToString(CultureInfo.InvariantCulture);
 			
 			count++;
 		}
@@ -1178,7 +1179,7 @@ public class GameManager : Singleton<GameManager> {
 			string percent = dataArr[1];
 
 			int indexInt = int.Parse(index);
-			float percentFloat = float.Parse(percent);
+			float percentFloat = float.Parse(percent, CultureInfo.InvariantCulture);
 
 			AddRetirementPercent (indexInt, percentFloat);
 		}
@@ -2130,7 +2131,7 @@ public class GameManager : Singleton<GameManager> {
 		JSONNode playerJSON = getJsonData ["player"];
 		int level = playerJSON ["level"].AsInt;
 		int grade = playerJSON ["grade"].AsInt;
-		GradeData gradeData = this.gradeDataList [grade];
+		GradeData gradeData = GetGradeData (grade);
 		if (gradeData == null) {
 			Debug.Log ("GameManager:: SetDataData - gradeData is null. grade: "+grade);
 			return;
@@ -2607,7 +2608,9 @@ public class GameManager : Singleton<GameManager> {
 		if (!FB.IsInitialized) {
 			SPFacebook.instance.Init ();
 		}else{
+			SPFacebook.instance.OnInitCompleteAction -= OnInitFaceBook;
 			if (SPFacebook.instance.IsLoggedIn) { // user Already Login
+				SPFacebook.instance.OnAuthCompleteAction -= OnAuthFaceBook;
 				ScreenShot ();
 			}else{	// user Login false
 				SPFacebook.instance.Login ();

@@ -108,6 +108,7 @@ public class RankingPopup : UIBase
 			Singleton<PopupManager>.instance.AddHistoryPopup(gameObject);
 			CommonPopup popup = Singleton<PopupManager>.instance.Show<CommonPopup>(true);
 			popup.Init(I2.Loc.LocalizationManager.GetTermTranslation("GoogleLoginRequired"), I2.Loc.LocalizationManager.GetTermTranslation("GoogleLoginRequiredDesc"));
+			isClickBtnLogout = false;
 		}
 	}
 

@@ -91,10 +91,9 @@ public class SettingPopup : UIBase
 						);
 
 						// Load 이벤트 등록
+						// Each handler is added just before its request, so the result cannot
+						// arrive with no listener; each handler removes itself when it runs.
 						GooglePlaySavedGamesManager.ActionAvailableGameSavesLoaded += ActionAvailableGameSavesLoaded;
-						// Both handlers are added before the request, so the result cannot arrive
-						// with no listener; each handler removes itself when it runs.
-						GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
 					
 						// Load 요청
 						SA_Singleton<GooglePlaySavedGamesManager>.instance.LoadAvailableSavedGames();
@@ -183,8 +182,8 @@ public class SettingPopup : UIBase
 							TimeOutWaitingPopup
 		);
 		
-		// Each handler removes itself on its first call, so a repeated sign-in does not stack
-		// handlers.
+		// The first player event removes both player handlers, so a repeated sign-in does not
+		// stack handlers.
 		GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
 		GooglePlayConnection.ActionPlayerConnected += ActionPlayConnected;
 		GooglePlayConnection.ActionPlayerDisconnected += ActionPlayDisConnected;
@@ -205,6 +204,7 @@ public class SettingPopup : UIBase
 	
 	private void ActionPlayConnected() {
 		GooglePlayConnection.ActionPlayerConnected -= ActionPlayConnected;
+		GooglePlayConnection.ActionPlayerDisconnected -= ActionPlayDisConnected;
 		
 		Debug.Log ("SettingPopup:: ActionPlayConnected - state: " + GooglePlayConnection.state); 
 		
@@ -220,6 +220,7 @@ public class SettingPopup : UIBase
 	
 	private void ActionPlayDisConnected() {
 		GooglePlayConnection.ActionPlayerDisconnected -= ActionPlayDisConnected;
+		GooglePlayConnection.ActionPlayerConnected -= ActionPlayConnected;
 		
 		Debug.Log ("SettingPopup:: ActionPlayDisConnected - state: " + GooglePlayConnection.state); 
 		
@@ -271,6 +272,7 @@ public class SettingPopup : UIBase
 							// Only the first save in the list is loaded; the snapshot is asked for
 							// by its title.
 							GP_SnapshotMeta snap = SA_Singleton<GooglePlaySavedGamesManager>.instance.AvailableGameSaves[0];
+							GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
 							SA_Singleton<GooglePlaySavedGamesManager>.instance.LoadSpanshotByName (snap.Title);
 					}
 				);

@@ -223,6 +223,10 @@ public class StartMenu : MonoBehaviour
         // Cancels pending EndLogo, title, button and repeating effect invokes so they don't run on
         // a destroyed object.
         CancelInvoke();
+        GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+        GooglePlayConnection.ActionConnectionStateChanged -= ActionConnectionStateChanged;
+        GooglePlayConnection.ActionPlayerConnected -= ActionPlayConnected;
+        GooglePlayConnection.ActionPlayerDisconnected -= ActionPlayDisConnected;
     }
 
     void OnApplicationPause()

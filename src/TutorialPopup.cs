@@ -240,9 +240,11 @@ public class TutorialPopup : UIBase
             }
         }
 
-        // The title switches to the page's first text term instead of the Tutorial heading.
+        // The title switches to the page's first text term instead of the Tutorial heading, and
+        // the subtitle to the page's topic.
         titleLabel.text = I2.Loc.LocalizationManager.GetTermTranslation(string.Format("TutorialText{0:00}_01", index));
         titleShadowLabel.text = I2.Loc.LocalizationManager.GetTermTranslation(string.Format("TutorialText{0:00}_01", index));
+        subTitleLabel.text = I2.Loc.LocalizationManager.GetTermTranslation(string.Format("TutorialText{0:00}", index));
     }
 
     void SettingPagingBoxCollider()

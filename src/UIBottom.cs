@@ -1082,7 +1082,7 @@ public class UIBottom : MonoBehaviour
         System.TimeSpan span        = chargeTime - System.DateTime.Now;
         // 시간 체크용 Invoke 반복...
         string functionName = "CheckAdventureTime";
-        int checkSecond     = span.Minutes*60 + span.Seconds;
+        int checkSecond     = (int)span.TotalSeconds;
         Invoke(functionName, checkSecond);
     }
 
@@ -1115,7 +1115,7 @@ public class UIBottom : MonoBehaviour
         System.TimeSpan span        = chargeTime - System.DateTime.Now;
         // 시간 체크용 Invoke 반복...
         string functionName = "CheckPartTimeJobTime";
-        int checkSecond     = span.Minutes*60 + span.Seconds;
+        int checkSecond     = (int)span.TotalSeconds;
         Invoke(functionName, checkSecond);
     }
 

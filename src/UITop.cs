@@ -184,13 +184,12 @@ public class UITop : MonoBehaviour
             exStatusLabel.text = m_myPlayerInfo.experience + "/" + gradeData.experience;
         }
 
-        // HP above max leaves the flag unchanged, so recharging stops only when HP lands exactly
-        // on max.
+        // Recharging runs while HP is below max and stops at or above it.
         if (m_myPlayerInfo.hp < m_myPlayerInfo.maxHP)
         {
             m_isHPRechargingTime = true;
         }
-        else if (m_myPlayerInfo.hp == m_myPlayerInfo.maxHP)
+        else
         {
             m_isHPRechargingTime = false;
         }

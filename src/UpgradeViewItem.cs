@@ -76,8 +76,8 @@ public class UpgradeViewItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Both groups are hidden first, so exactly one ends up visible. The price label is hidden on
-    /// completion but not shown again for false; only Init's text or the prefab restore it.
+    /// Both groups are hidden first, so exactly one ends up visible. The price label and buy button
+    /// are hidden on completion and shown again for false.
     /// </summary>
     public void SetComplete(bool isComplete)
     {
@@ -93,6 +93,7 @@ public class UpgradeViewItem : MonoBehaviour
         else
         {
             m_readyGroup.SetActive(true);
+            priceLabel.gameObject.SetActive(true);
             btnBuy.gameObject.SetActive(true);
         }
     }

@@ -245,9 +245,9 @@ public class UpgradeViewPopup : UIBase
     private void AddHealthItems()
     {
         int randomIndex = UnityEngine.Random.Range(0, 4);
-        // Unlike work and talking, this starts from the player's current max HP rather than the
-        // initial data, so once HP upgrades are bought the from/to values already include them.
-        int hp = GameManager.instance.myPlayerInfo.maxHP;
+        // Like work and talking, this starts from the initial data, so the from/to values stay the
+        // same however many HP upgrades are bought.
+        int hp = GameManager.instance.initPlayerData.hp;
 
         int healthCount = GameManager.instance.GetUpgradeHPDataListCount();
         for (int i = 0; i < healthCount; i++)
@@ -286,8 +286,8 @@ public class UpgradeViewPopup : UIBase
     private void AddLeaderShipItems()
     {
         int randomIndex = UnityEngine.Random.Range(0, 4);
-        // Leadership HP steps chain from the current max HP just as the health list does.
-        int hp = GameManager.instance.myPlayerInfo.maxHP;
+        // Leadership HP steps chain from the initial HP just as the health list does.
+        int hp = GameManager.instance.initPlayerData.hp;
 
         int leaderShipCount = GameManager.instance.GetUpgradeLeaderShipDataListCount();
         for (int i = 0; i < leaderShipCount; i++)

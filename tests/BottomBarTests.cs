@@ -195,6 +195,13 @@ public class BottomBarTests
 			Host.Run("click UpgradeViewPopup.Close");
 			Assert.Contains("UpgradePopup", Host.Screen());
 		}
+		Host.Run("click UpgradePopup.OnClickHealth");	// the bought HP rows are not counted again
+		int hp = gm.initPlayerData.hp, step = gm.GetUpgradeHPData(1).upgradeHP;
+		Assert.Contains(Label("titleLabel", string.Format(T("UpgradeHP01"), hp, hp + step)), Host.Screen());
+		Host.Run("click UpgradeViewPopup.Close");
+		Host.Run("click UpgradePopup.OnClickLeaderShip");
+		step = gm.GetUpgradeLeaderShipData(1).upgradeLeaderShipHP;
+		Assert.Contains(Label("titleLabel", string.Format(T("UpgradeLeaderShip01"), hp, hp + step)), Host.Screen());
 		Assert.Empty(EngineHost.Errors);
 	}
 

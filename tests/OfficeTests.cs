@@ -155,11 +155,13 @@ public class OfficeTests : InOffice
 	[Fact]
 	public void FeverTimeBringsTheEmployerAndEndsWhenHeLeaves()
 	{
-		Office();
+		Office(2);
 		p.FinishWork(8);	// the ninth finished work starts the first fever time
 		HelpASenior();
 		Host.Run("wait 4");
 		Assert.Contains("subTitleLabel: \"Fever time\"", Host.Screen());
+		Character junior = main.characterList[0];
+		junior.ChangeEventStroyState(9);	// a junior's question, open when fever time starts
 		Host.Run("click TutorialPopup.Close");
 		Host.Run("wait 6");
 		Assert.True(gm.isFeverTime);
@@ -177,6 +179,7 @@ public class OfficeTests : InOffice
 		Assert.False(gm.isFeverTime);
 		Assert.All(main.characterList, c => Assert.Equal(gm.GetGradeData(c.grade).helpMaxTime - 1, HelpMaxTime(c)));
 		Assert.False(main.employerChar.gameObject.activeSelf);
+		Assert.False(junior.eventSprite.gameObject.activeSelf);	// fever time closed the question
 		Assert.Contains("music: GameMainBGM", Host.Screen());
 		Assert.Empty(EngineHost.Errors);
 	}

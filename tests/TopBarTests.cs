@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -118,10 +119,14 @@ public class TopBarTests
 		gm.SetSettingPush(false);
 		Run("click UITop.OnClickSetting", "net off", "click SettingPopup.OnClickLoad");
 		Assert.Contains("The network is unstable.", Host.Screen());
-		Run("click CommonPopup.Close", "net on", "click SettingPopup.OnClickLoad", "click CommonPopup.ClickOk", "wait 0.1");
+		GooglePlayConnection.instance.disconnect();	// signed out, the load offers the sign-in
+		Run("click CommonPopup.Close", "net on", "wait 0.1", "click SettingPopup.OnClickLoad", "click CommonPopup.ClickOk", "click CommonPopup.ClickOk", "wait 0.1");
+		Assert.Contains("You are logged in. Please try again.", Host.Screen());
+		Run("click CommonPopup.Close", "click SettingPopup.OnClickLoad", "click CommonPopup.ClickOk", "wait 0.1");
 		Assert.Contains("Load your saved game from the server?", Host.Screen());
+		Run("click CommonPopup.Close", "click SettingPopup.OnClickLoad", "click CommonPopup.ClickOk", "wait 0.1");	// asked again after a cancel
 		Run("click CommonPopup.ClickOk", "wait 0.1");
-		Assert.Contains("Your saved game is loaded.", Host.Screen());
+		Assert.Single(Host.Screen().Split("Your saved game is loaded.").Skip(1));
 		Run("click CommonPopup.ClickOk");
 		Assert.Equal((int)eSceneType.Loading, Application.loadedLevel);
 		for (int i = 0; i < 40 && Application.loadedLevel != (int)eSceneType.GameMain; i++) Host.Run("wait 0.25");
@@ -130,6 +135,9 @@ public class TopBarTests
 		Assert.True(gm.settingPush);
 		Assert.True(gm.checkCompanySecretSpillEvent);
 		Assert.Contains("moneyLabel: \"" + money + "\"", Host.Screen());
+		GooglePlayConnection.instance.disconnect();	// a later sign-out is not the settings' sign-in failing
+		Run("wait 0.1");
+		Assert.DoesNotContain("Login failed", Host.Screen());
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -200,6 +208,9 @@ public class TopBarTests
 		GameManager gm = TestGame.Load();
 		gm.myPlayerInfo.AddMoney(321);
 		gm.SetTutorialCheck(5, true);
+		gm.ChangeRetirementPercent(1, 12.5f);
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");	// a phone writing 12,5
 		string cloud = gm.GetSaveGameDataJSONStr();
 		gm.myPlayerInfo.AddMoney(1000);
 		gm.SetSettingPush(false);
@@ -208,10 +219,12 @@ public class TopBarTests
 		gm.SetSaveGameDataJSONStr(string.Empty);
 		Assert.Equal(1321, gm.myPlayerInfo.money);
 		gm.SetSaveGameDataJSONStr(cloud);
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 		Assert.Equal(321, gm.myPlayerInfo.money);
 		Assert.True(gm.settingPush);
 		Assert.False(gm.buyNoAD);
 		Assert.True(gm.GetTutorialCheck(5));
+		Assert.Equal(12.5f, gm.GetRetirementPercent(1));
 	}
 
 	[Fact]
