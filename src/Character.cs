@@ -740,19 +740,19 @@ public class Character : CharacterBase
 
     void MoveToMainCharacter()
     {
-        int grade = Singleton<GameManager>.instance.myPlayerInfo.grade;
+        int myGrade = Singleton<GameManager>.instance.myPlayerInfo.grade;
         // Grades are 1-based into charPosArr. Grade 0 or a grade out of range leaves the position
         // unchanged.
-        if (grade == 0 || grade > Singleton<GameManager>.instance.charPosArr.Length)
+        if (myGrade == 0 || myGrade > Singleton<GameManager>.instance.charPosArr.Length)
         {
             return;
         }
 
-        Vector3 headPos = Singleton<GameManager>.instance.charPosArr[grade - 1];
+        Vector3 headPos = Singleton<GameManager>.instance.charPosArr[myGrade - 1];
 
         // The asker stands beside the player: on the left for grade 12, on the right otherwise.
         // The offset is scaled by the screen ratio.
-        if (grade == 12)
+        if (myGrade == 12)
         {
             headPos.x -= 120f * Singleton<GameManager>.instance.GetScreenRatio();
         }

@@ -166,9 +166,9 @@ public class CharacterBase : MonoBehaviour
                 tp.ResetToBeginning();
             }
 
-            GameObject gainMoneyAniObject = expAniList[gainExpAniIndex];
-            if(gainMoneyAniObject != null)
-                gainMoneyAniObject.SetActive(false); 
+            GameObject gainExpAniObject = expAniList[gainExpAniIndex];
+            if(gainExpAniObject != null)
+                gainExpAniObject.SetActive(false); 
         }
     }
 
@@ -270,10 +270,10 @@ public class CharacterBase : MonoBehaviour
 
         for(int i = 0; i < hardWorkAniList.Count; ++i)
         {
-            UISprite charSprite    = hardWorkAniList[i];
-            if(charSprite != null)
+            UISprite hardWorkItem    = hardWorkAniList[i];
+            if(hardWorkItem != null)
             {
-                charSprite.gameObject.SetActive(true);
+                hardWorkItem.gameObject.SetActive(true);
             }
         }
     }
@@ -302,12 +302,12 @@ public class CharacterBase : MonoBehaviour
         
         for(int i = 0; i < hardWorkAniList.Count; ++i)
         {
-            UISprite charSprite    = hardWorkAniList[i];
-            if(charSprite != null)
+            UISprite hardWorkItem    = hardWorkAniList[i];
+            if(hardWorkItem != null)
             {
-                charSprite.gameObject.SetActive(false);
+                hardWorkItem.gameObject.SetActive(false);
                 // Alpha is set to 0 so the sprite starts transparent when it is next activated.
-                charSprite.color = new Color(1f, 1f, 1f, 0f);
+                hardWorkItem.color = new Color(1f, 1f, 1f, 0f);
             }
         }
     }

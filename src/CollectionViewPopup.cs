@@ -83,14 +83,14 @@ public class CollectionViewPopup : UIBase
     private void AddGradeItems()
     {
         int index = 0;
-        int grade = 0;
+        int column = 0;
         CollectionViewItem prevItem = null;
 
         Dictionary<int, GradeData> gradeDataList = Singleton<GameManager>.instance.gradeDataList;
         foreach (GradeData gradeData in gradeDataList.Values)
         {
-            grade = gradeData.index % 3;
-            switch (grade)
+            column = gradeData.index % 3;
+            switch (column)
             {
                 case 1:
                 {
@@ -127,12 +127,12 @@ public class CollectionViewPopup : UIBase
         Dictionary<int, SubGradeData> subGradeDataList = Singleton<GameManager>.instance.subGradeDataList;
         foreach (SubGradeData subGradeData in subGradeDataList.Values)
         {
-            grade++;
-            if (grade == 3)
+            column++;
+            if (column == 3)
             {
-                grade = 0;
+                column = 0;
             }
-            switch (grade)
+            switch (column)
             {
                 case 1:
                 {
@@ -182,8 +182,8 @@ public class CollectionViewPopup : UIBase
 
             bool isNew = Singleton<GameManager>.instance.GetMyRetirementIsNew(retirementData.index);
 
-            int retirement = (index + 1) % 3;
-            switch (retirement)
+            int column = (index + 1) % 3;
+            switch (column)
             {
                 case 1:
                 {
@@ -242,14 +242,14 @@ public class CollectionViewPopup : UIBase
             gradeIndex = subGradeData.index;
             int index = 0;
             Dictionary<int, float> rewardList = subGradeData.rewardList;
-            foreach (int gradeReward in rewardList.Keys) {
+            foreach (int rewardType in rewardList.Keys) {
                 if (index > 0) {
                     subDesc += "\n";
                 }
                 index++;
 
-                float value = rewardList[gradeReward];
-                switch ((eSubGradeRewardType)gradeReward) {
+                float value = rewardList[rewardType];
+                switch ((eSubGradeRewardType)rewardType) {
                     case eSubGradeRewardType.None:
                         subDesc = I2.Loc.LocalizationManager.GetTermTranslation("NoChange");
                         break;

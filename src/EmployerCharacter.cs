@@ -14,8 +14,8 @@ public class EmployerCharacter : MonoBehaviour
     eState m_state = eState.None;
     Vector3 m_fromPos = Vector3.zero;
     Vector3 m_toPos = new Vector3(10.0f, 150.0f, 0.0f);
-    float m_num = 0.0f;
-    float m_movePos = 0.0f;
+    float m_angle = 0.0f;
+    float m_moveSpeed = 0.0f;
     const float ANI_TAB = 0.01f;
     float m_time = 0.0f;
     float m_passTime = 0.0f;
@@ -51,7 +51,7 @@ public class EmployerCharacter : MonoBehaviour
 
         // Units per second while stepping. Below 100 fps a step lands only every other frame (see
         // Update), so on-screen speed is about half of this, e.g. 100 units per second at ratio 1.
-        m_movePos = 200.0f * GameManager.instance.GetScreenRatio();
+        m_moveSpeed = 200.0f * GameManager.instance.GetScreenRatio();
 
         m_tp = m_text.GetComponent<TweenPosition>();
         m_ta = m_text.GetComponent<TweenAlpha>();
@@ -79,12 +79,12 @@ public class EmployerCharacter : MonoBehaviour
                         // exceeds that. At 60 fps: 0.0167, then 0.0333 > 0.0267.
                         if (m_time > m_passTime)
                         {
-                            m_num += ANGLE_TAB;
-                            if (m_num > 180.0f)
+                            m_angle += ANGLE_TAB;
+                            if (m_angle > 180.0f)
                             {
-                                m_num = 0.0f;
+                                m_angle = 0.0f;
                             }
-                            pos.x += (m_movePos * Time.deltaTime);
+                            pos.x += (m_moveSpeed * Time.deltaTime);
                             this.transform.localPosition = pos;
                             m_time = Time.deltaTime;
                             m_passTime = Time.deltaTime + ANI_TAB;
@@ -123,12 +123,12 @@ public class EmployerCharacter : MonoBehaviour
                     {
                         if (m_time > m_passTime)
                         {
-                            m_num += ANGLE_TAB;
-                            if (m_num > 180.0f)
+                            m_angle += ANGLE_TAB;
+                            if (m_angle > 180.0f)
                             {
-                                m_num = 0.0f;
+                                m_angle = 0.0f;
                             }
-                            pos.x -= (m_movePos * Time.deltaTime);
+                            pos.x -= (m_moveSpeed * Time.deltaTime);
                             this.transform.localPosition = pos;
                             m_time = Time.deltaTime;
                             m_passTime = Time.deltaTime + ANI_TAB;

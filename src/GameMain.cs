@@ -694,12 +694,12 @@ public class GameMain : MonoBehaviour
 	
 	bool CheckFeverTimeTutorial()
 	{
-		bool check = Singleton<GameManager>.instance.GetTutorialCheck((int)eTutorialType.FeverTime);
+		bool isTutorialSeen = Singleton<GameManager>.instance.GetTutorialCheck((int)eTutorialType.FeverTime);
 		// Fires when processingWorkCount is a multiple of 9, including zero, and the FeverTime
 		// tutorial has not been seen.
-		bool check2 = (m_myPlayerInfo.processingWorkCount % 9 == 0) ? true : false;
+		bool isNinthWork = (m_myPlayerInfo.processingWorkCount % 9 == 0) ? true : false;
 		
-		if(!check && check2)
+		if(!isTutorialSeen && isNinthWork)
 			return true;
 		
 		return false;
@@ -1629,9 +1629,9 @@ public class GameMain : MonoBehaviour
 		{
 			string[] deskStr = str.Split(new char[] { ',' });
 			string gradeStr = deskStr[0];
-			int num = int.Parse(gradeStr);
-			deskList[num - 1].SetWorkListStr(str);
-			deskList[num - 1].DoWork();
+			int grade = int.Parse(gradeStr);
+			deskList[grade - 1].SetWorkListStr(str);
+			deskList[grade - 1].DoWork();
 		}
 	}
 	
@@ -1728,9 +1728,9 @@ public class GameMain : MonoBehaviour
 		// The success flag is stored per achievement id, so later checks skip ids already
 		// confirmed.
 		if(result.response == GP_GamesResponseCode.OK)
-			Singleton<GameManager>.instance.SetAchievementUpdateOkList(result.achievementId, true);
+			Singleton<GameManager>.instance.SetAchievementUpdateOk(result.achievementId, true);
 		else
-			Singleton<GameManager>.instance.SetAchievementUpdateOkList(result.achievementId, false);
+			Singleton<GameManager>.instance.SetAchievementUpdateOk(result.achievementId, false);
 
 		Debug.Log("GameMain:: OnAchievementUpdated - Achievement Updated. Id: " + result.response.ToString() + "\n status: " + result.achievementId);
 	}

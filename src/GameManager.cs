@@ -664,8 +664,8 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	public void CheckBuyDoubleSeverancePay () {
-		bool isBuyPromotion = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("double_severance");
-		if (isBuyPromotion) {
+		bool isPurchased = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("double_severance");
+		if (isPurchased) {
 			m_buyDoubleSeverancePay = true;
 		}else{
 			m_buyDoubleSeverancePay = false;
@@ -677,8 +677,8 @@ public class GameManager : Singleton<GameManager> {
 	}
 	
 	public void CheckBuyNoAD () {
-		bool isBuyPromotion = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("buy_no_ad");
-		if (isBuyPromotion) {
+		bool isPurchased = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("buy_no_ad");
+		if (isPurchased) {
 			m_buyNoAD = true;
 		}else{
 			m_buyNoAD = false;
@@ -1876,7 +1876,7 @@ public class GameManager : Singleton<GameManager> {
 			return false;
 		}
 	}
-	public void SetAchievementUpdateOkList (string id, bool value) {
+	public void SetAchievementUpdateOk (string id, bool value) {
 		if (m_achievementUpdateOkList.ContainsKey(id)) {
 			m_achievementUpdateOkList[id] = value;
 		}else{

@@ -207,20 +207,20 @@ public class Opening : MonoBehaviour
         InvokeRepeating("VolumeDownBGM", 0f, 0.5f);
 
         PromotionPopup popup = Singleton<PopupManager>.instance.Show<PromotionPopup>(false);
-        string inversionText = I2.Loc.LocalizationManager.GetTermTranslation("ScreeningOfInterview");
+        string screeningText = I2.Loc.LocalizationManager.GetTermTranslation("ScreeningOfInterview");
         // A true result means the interview failed. The outcome is decided here, and the popups
         // only show it.
         bool isFail = Singleton<GameManager>.instance.CheckGameEnd(eGameEndType.InterviewFail, 1);
         if (!isFail)
         {
-            popup.Init(inversionText, ShowSuccessPopup);
+            popup.Init(screeningText, ShowSuccessPopup);
             Singleton<GameManager>.instance.SaveGameData();
             // isSkipOpening is set to 1 on success and 0 on failure.
             EncryptedPlayerPrefs.SetInt("isSkipOpening", 1);
         }
         else
         {
-            popup.Init(inversionText, ShowFailPopup);
+            popup.Init(screeningText, ShowFailPopup);
             // On failure, the level, the interview failure count and the retirement count each go
             // up by one before saving.
             Singleton<GameManager>.instance.myPlayerInfo.AddLevel(1);
@@ -485,11 +485,11 @@ public class Opening : MonoBehaviour
         {
             // Each result is stored by achievement id, so a later opening can tell whether a
             // full-step resend is still needed.
-            Singleton<GameManager>.instance.SetAchievementUpdateOkList(result.achievementId, true);
+            Singleton<GameManager>.instance.SetAchievementUpdateOk(result.achievementId, true);
         }
         else
         {
-            Singleton<GameManager>.instance.SetAchievementUpdateOkList(result.achievementId, false);
+            Singleton<GameManager>.instance.SetAchievementUpdateOk(result.achievementId, false);
         }
 
         Debug.Log("Opening:: OnAchievementUpdated - Achievement Updated. Id: " + result.achievementId + "\n status: " + result.response.ToString());

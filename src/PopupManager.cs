@@ -63,16 +63,16 @@ public class PopupManager : Singleton<PopupManager>
 		return popup;
 	}
 
-	public void Close(string path)
+	public void Close(string key)
 	{
-		if (m_popupList.ContainsKey(path) == false)
+		if (m_popupList.ContainsKey(key) == false)
 			return;
 
-		UIBase popup = m_popupList[path].GetComponent<UIBase>();
+		UIBase popup = m_popupList[key].GetComponent<UIBase>();
 		if (popup != null)
 			popup.Close();
 
-		m_popupList.Remove(path);
+		m_popupList.Remove(key);
 
 		if (popup.name.StartsWith("TutorialPopup") == false)
 			m_topPopup = null;
@@ -80,26 +80,26 @@ public class PopupManager : Singleton<PopupManager>
 
 	public void Close<T>() where T : UIBase
 	{
-		string path = typeof(T).ToString();
-		if (m_popupList.ContainsKey(path) == false)
+		string key = typeof(T).ToString();
+		if (m_popupList.ContainsKey(key) == false)
 			return;
 
-		UIBase popup = m_popupList[path].GetComponent<UIBase>();
+		UIBase popup = m_popupList[key].GetComponent<UIBase>();
 		if (popup != null)
 			popup.Close();
 
-		m_popupList.Remove(path);
+		m_popupList.Remove(key);
 
 		if (popup.name.StartsWith("TutorialPopup") == false)
 			m_topPopup = null;
 	}
 
-	public void RemovePopup(string path)
+	public void RemovePopup(string key)
 	{
-		if (m_popupList.ContainsKey(path) == false)	return;
-		if (m_popupList[path].name.StartsWith("TutorialPopup") == false)
+		if (m_popupList.ContainsKey(key) == false)	return;
+		if (m_popupList[key].name.StartsWith("TutorialPopup") == false)
 			m_topPopup = null;
-		m_popupList.Remove(path);
+		m_popupList.Remove(key);
 	}
 
 	public void AddHistoryPopup(GameObject obj)

@@ -17,10 +17,10 @@ public class ShopPopupItem : MonoBehaviour
     BoxCollider btnBuyBC;
     OnClickBuyCallback m_onClickBuyCallback;
 
-    public void Init(int index, int backImgRandomNum, string changeMoney, string priceStr, bool isAlreadyBuy, OnClickBuyCallback callback)
+    public void Init(int index, int backImgRandomNum, string title, string priceStr, bool isAlreadyBuy, OnClickBuyCallback callback)
     {
         m_index = index;
-        titleLabel.text = changeMoney;
+        titleLabel.text = title;
         priceLabel.text = priceStr;
         m_onClickBuyCallback = callback;
 

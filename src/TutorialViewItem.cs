@@ -38,8 +38,8 @@ public class TutorialViewItem : MonoBehaviour {
 
 		// Adding the per-popup offset before the modulo rotates the four colour pairs by index.
 		// For example, offset 2 makes index 1 use case 3 and index 2 use case 0.
-		int rand = (index + backImgRandomNum) % 4;
-		switch(rand)
+		int buttonImgNumber = (index + backImgRandomNum) % 4;
+		switch(buttonImgNumber)
 		{
 		case 0:
 			btnOpenSprite.spriteName = "Btn_Pink";

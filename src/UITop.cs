@@ -239,9 +239,9 @@ public class UITop : MonoBehaviour
         // The first time only, the tutorial for step 9 is shown first. Settings open when the
         // tutorial closes, and the step is marked seen at that point, so closing the app
         // mid-tutorial shows it again.
-        bool isShowTutorial = GameManager.instance.GetTutorialCheck(9);
+        bool isTutorialSeen = GameManager.instance.GetTutorialCheck(9);
         
-        if (!isShowTutorial)
+        if (!isTutorialSeen)
         {
             TutorialPopup tutorialPopup = PopupManager.instance.Show<TutorialPopup>(false);
             tutorialPopup.Init(9);
