@@ -30,16 +30,14 @@ public class CollectionViewItem : MonoBehaviour
             var item    = characterList[i];
             var scale   = item.transform.localScale;
             item.MakePixelPerfect();       
-            Vector3 itemScale   = scale;
-            itemScale.x         = itemScale.x * Singleton<GameManager>.instance.GetScreenRatio();
-            itemScale.y         = itemScale.y * Singleton<GameManager>.instance.GetScreenRatio();
-            item.transform.localScale = itemScale;
+            scale.x         = scale.x * Singleton<GameManager>.instance.GetScreenRatio();
+            scale.y         = scale.y * Singleton<GameManager>.instance.GetScreenRatio();
+            item.transform.localScale = scale;
 
-            var localPosition   = item.transform.localPosition;
-            Vector3 iteamPosition   = localPosition;
-            iteamPosition.x         = iteamPosition.x * Singleton<GameManager>.instance.GetScreenRatio();
-            iteamPosition.y         = iteamPosition.y * Singleton<GameManager>.instance.GetScreenRatio();
-            item.transform.localPosition = iteamPosition;
+            Vector3 itemPosition   = item.transform.localPosition;
+            itemPosition.x         = itemPosition.x * Singleton<GameManager>.instance.GetScreenRatio();
+            itemPosition.y         = itemPosition.y * Singleton<GameManager>.instance.GetScreenRatio();
+            item.transform.localPosition = itemPosition;
         }
     }
 

@@ -6,8 +6,7 @@ public static class EncryptString
     public static string Encrypt(string value, string password)
     {
         DESEncryption encrypt = new DESEncryption();
-        string encValue = encrypt.Encrypt(value, password);
-        return encValue;
+        return encrypt.Encrypt(value, password);
     }
 
     /// <summary>

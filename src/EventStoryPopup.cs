@@ -86,8 +86,7 @@ public class EventStoryPopup : UIBase
         iconSprite.gameObject.SetActive(false);
         foreach (int type in m_okRewardList.Keys)
         {
-            float reward = m_okRewardList[type];
-            int rewardInt = (int)reward;
+            int rewardInt = (int)m_okRewardList[type];
             switch ((eOkRewardType)type)
             {
                 case eOkRewardType.PlusMoney:
@@ -142,8 +141,7 @@ public class EventStoryPopup : UIBase
 
         foreach (int type in m_cancelRewardList.Keys)
         {
-            float reward = m_cancelRewardList[type];
-            int rewardInt = (int)reward;
+            int rewardInt = (int)m_cancelRewardList[type];
             switch ((eCancelRewardType)type)
             {
                 case eCancelRewardType.PlusMoney:

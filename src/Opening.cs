@@ -68,14 +68,13 @@ public class Opening : MonoBehaviour
 
 
         Invoke("OnFinishedMoveBackground", 3f);
-        // The handler is removed in OnDestroy. Removing a new delegate for the same method and
-        // target works, because delegates compare by target and method.
-        GooglePlayManager.ActionAchievementUpdated += new System.Action<GP_GamesResult>(OnAchievementUpdated);
+        // The handler is removed in OnDestroy.
+        GooglePlayManager.ActionAchievementUpdated += OnAchievementUpdated;
     }
 
     void OnDestroy()
     {
-        GooglePlayManager.ActionAchievementUpdated -= new System.Action<GP_GamesResult>(OnAchievementUpdated);
+        GooglePlayManager.ActionAchievementUpdated -= OnAchievementUpdated;
     }
 
     void Update()

@@ -121,8 +121,7 @@ public class ResultPopup : UIBase
 		{
 			SubGradeData data = Singleton<GameManager>.instance.GetSubGradeData(m_subGrade);
 			
-			Dictionary<int, float>.KeyCollection keys = data.rewardList.Keys;
-			foreach(int key in keys)
+			foreach(int key in data.rewardList.Keys)
 			{
 				if(key == 3)
 				{

@@ -15,14 +15,12 @@ public class SecretaryCharacter : MonoBehaviour {
 			uiSprite.MakePixelPerfect();
 		}
 
-		Vector3 scl = scale;
-		
 		// Scale and position both take the same ratio, so a ratio of 1.5 turns a scale of 1 into
 		// 1.5 and a position of 100 into 150.
-		scl.x *= Singleton<GameManager>.instance.GetScreenRatio();
-		scl.y *= Singleton<GameManager>.instance.GetScreenRatio();
+		scale.x *= Singleton<GameManager>.instance.GetScreenRatio();
+		scale.y *= Singleton<GameManager>.instance.GetScreenRatio();
 		
-		this.transform.localScale = scl;
+		this.transform.localScale = scale;
 		
 		Vector3 pos = transform.localPosition;
 		

@@ -75,7 +75,7 @@ public class ShopPopup : UIBase
         for(int i = 0; i < count; ++ i)
         {
             ShopItemData shopItemData = Singleton<GameManager>.instance.GetShopItemData(i + 1);
-            GameObject scrollViewItemClone = Instantiate(scrollViewItem) as GameObject;
+            GameObject scrollViewItemClone = Instantiate(scrollViewItem);
             if(scrollViewItemClone == null)
                 continue;
 

@@ -36,7 +36,7 @@ public class TutorialViewPopup : UIBase {
 			// Tutorial data is looked up by 1-based id, so loop position i reads entry i + 1.
 			TutorialTextData data = Singleton<GameManager>.instance.GetTutorialTextData(i + 1);
 
-			GameObject obj = Instantiate(scrollViewItem) as GameObject;
+			GameObject obj = Instantiate(scrollViewItem);
 
 			if(obj == null)
 				continue;

@@ -10,7 +10,7 @@ public class UIBottom : MonoBehaviour
     private const string ADCOLONY_ADS_APP_ID        = "YOUR_ADCOLONY_APP_ID";
     private const string ADCOLONY_ADS_ZONE_ID       = "YOUR_ADCOLONY_ZONE_ID";
     // 다른 팝업을 띄웠다가 복귀하는 경우를 고려해서...
-    private ePopupADType m_currPopupADType          = new ePopupADType();
+    private ePopupADType m_currPopupADType          = ePopupADType.None;
     
     // 레이블
     public UILabel btnPartTimeJobLabel;
@@ -63,7 +63,7 @@ public class UIBottom : MonoBehaviour
 
         if(!Singleton<GameManager>.instance.buyNoAD)
         {
-            AdColony.Configure(Singleton<GameManager>.instance.bundleVersion, ADCOLONY_ADS_APP_ID, (ADCOLONY_ADS_ZONE_ID));
+            AdColony.Configure(Singleton<GameManager>.instance.bundleVersion, ADCOLONY_ADS_APP_ID, ADCOLONY_ADS_ZONE_ID);
 
             //Listen for ad start events
             AdColony.OnVideoStarted += OnVideoStarted;
@@ -376,7 +376,7 @@ public class UIBottom : MonoBehaviour
                     Singleton<GameManager>.instance.AddSwitchADNum();
                     
                     // 광고 있는지 확인
-                    if(UnityEngine.Advertisements.Advertisement.isReady() == true)
+                    if(Advertisement.isReady() == true)
                     {
                         ShowOptions options = new ShowOptions();
 
@@ -437,18 +437,18 @@ public class UIBottom : MonoBehaviour
                         };
 
                         // 광고 보여주기
-                        UnityEngine.Advertisements.Advertisement.Show(null, options);
+                        Advertisement.Show(null, options);
                     }
                     else
                     {
                         // 광고 초기화 한번 해볼까...
-                        if(UnityEngine.Advertisements.Advertisement.isSupported && !UnityEngine.Advertisements.Advertisement.isInitialized)
+                        if(Advertisement.isSupported && !Advertisement.isInitialized)
                         {
                             //광고 사전 로드
-                            UnityEngine.Advertisements.Advertisement.allowPrecache = true;
+                            Advertisement.allowPrecache = true;
                             
                             //광고 지원 플랫폼이면, 광고 초기화
-                            UnityEngine.Advertisements.Advertisement.Initialize(UNITY_ADS_ID, false);
+                            Advertisement.Initialize(UNITY_ADS_ID, false);
                         }
 
                         if(m_showADCallback != null)
@@ -469,7 +469,7 @@ public class UIBottom : MonoBehaviour
                     // 광고가 세팅 안되어 있다면, 처음인 경우임. 세팅해주기...
                     else
                     {
-                        AdColony.Configure(Singleton<GameManager>.instance.bundleVersion, ADCOLONY_ADS_APP_ID, (ADCOLONY_ADS_ZONE_ID));
+                        AdColony.Configure(Singleton<GameManager>.instance.bundleVersion, ADCOLONY_ADS_APP_ID, ADCOLONY_ADS_ZONE_ID);
 
                         //광고 다시 설정 해줬고, 초기화 한번 해볼까...
                         if(m_showADCallback != null)
@@ -674,7 +674,7 @@ public class UIBottom : MonoBehaviour
                     Singleton<GameManager>.instance.AddSwitchADNum();
                     
                     // 광고 있는지 확인
-                    if(UnityEngine.Advertisements.Advertisement.isReady() == true)
+                    if(Advertisement.isReady() == true)
                     {
                         ShowOptions options = new ShowOptions();
 
@@ -763,7 +763,7 @@ public class UIBottom : MonoBehaviour
                     // 광고가 세팅 안되어 있다면, 처음인 경우임. 세팅해주기...
                     else
                     {
-                        AdColony.Configure(Singleton<GameManager>.instance.bundleVersion, ADCOLONY_ADS_APP_ID, (ADCOLONY_ADS_ZONE_ID));
+                        AdColony.Configure(Singleton<GameManager>.instance.bundleVersion, ADCOLONY_ADS_APP_ID, ADCOLONY_ADS_ZONE_ID);
 
                         //광고 다시 설정 해줬고, 초기화 한번 해볼까...
                         if(m_showADCallback != null)
@@ -1081,9 +1081,8 @@ public class UIBottom : MonoBehaviour
         System.DateTime chargeTime  = Singleton<GameManager>.instance.adventureChargeTime;
         System.TimeSpan span        = chargeTime - System.DateTime.Now;
         // 시간 체크용 Invoke 반복...
-        string functionName = "CheckAdventureTime";
         int checkSecond     = (int)span.TotalSeconds;
-        Invoke(functionName, checkSecond);
+        Invoke("CheckAdventureTime", checkSecond);
     }
 
     void CheckAdventureTime()
@@ -1114,9 +1113,8 @@ public class UIBottom : MonoBehaviour
         System.DateTime chargeTime  = Singleton<GameManager>.instance.partTimeJobChargeTime;
         System.TimeSpan span        = chargeTime - System.DateTime.Now;
         // 시간 체크용 Invoke 반복...
-        string functionName = "CheckPartTimeJobTime";
         int checkSecond     = (int)span.TotalSeconds;
-        Invoke(functionName, checkSecond);
+        Invoke("CheckPartTimeJobTime", checkSecond);
     }
 
     void CheckPartTimeJobTime()

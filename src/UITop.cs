@@ -40,9 +40,9 @@ public class UITop : MonoBehaviour
     float m_passTime;
     bool m_isHPRechargingTime;
     PlayerInfo m_myPlayerInfo;
-    UITop.ShowShopCallback m_showShopCallback;
-    UITop.GameEndCallback m_gameEndCallback;
-    UITop.AchievementClearCallback m_AchievementClearCallback;
+    ShowShopCallback m_showShopCallback;
+    GameEndCallback m_gameEndCallback;
+    AchievementClearCallback m_AchievementClearCallback;
     string m_promotionPercentStr = string.Empty;
 
 
@@ -138,7 +138,7 @@ public class UITop : MonoBehaviour
         }
     }
 
-    public void SetAchievementClearCallback(UITop.AchievementClearCallback callback)
+    public void SetAchievementClearCallback(AchievementClearCallback callback)
     {
         m_AchievementClearCallback = callback;
     }
@@ -214,11 +214,11 @@ public class UITop : MonoBehaviour
         }
     }
 
-    public void SetShowShopCallback(UITop.ShowShopCallback callback)
+    public void SetShowShopCallback(ShowShopCallback callback)
     {
         m_showShopCallback = callback;
     }
-    public void SetGameEndCallback(UITop.GameEndCallback callback)
+    public void SetGameEndCallback(GameEndCallback callback)
     {
         m_gameEndCallback = callback;
     }

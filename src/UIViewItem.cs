@@ -38,7 +38,7 @@ public class UIViewItem : MonoBehaviour
             UISprite uiSprite = obj.GetComponent<UISprite>();
             if (uiSprite != null)
             {
-                uiSprite.height = (int)((float)uiSprite.height * m_screenRatio);
+                uiSprite.height = (int)(uiSprite.height * m_screenRatio);
             }
         }
         

@@ -56,8 +56,8 @@ public class UpgradeViewPopup : UIBase
                 }
             case eUpgradeButtonType.Talking:
                 {
-                    titleLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("UpgradeTalking"); ;
-                    titleShadowLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("UpgradeTalking"); ;
+                    titleLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("UpgradeTalking");
+                    titleShadowLabel.text = I2.Loc.LocalizationManager.GetTermTranslation("UpgradeTalking");
                     AddTalkingItems();
                     break;
                 }
