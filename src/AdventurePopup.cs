@@ -78,7 +78,7 @@ public class AdventurePopup : UIBase
 
                 // These cases play both screen effects before the callback runs, which takes about
                 // 3.2 seconds in total. Any other case calls back at once over a dimmed backdrop.
-                if (m_index == 7 || m_checkGameEnd == false || Singleton<GameManager>.instance.myPlayerInfo.grade == 12)
+                if (m_index == 7 || m_checkGameEnd == false || Singleton<GameManager>.instance.myPlayerInfo.grade == (int)eGrade.President)
                 {
 
                     screenEffect01.gameObject.SetActive(true);

@@ -294,7 +294,7 @@ public class Character : CharacterBase
             case eState.Working:
                 // Pressing workers needs player grade 6 or higher. m_isClickChar blocks a second
                 // press until the 0.5 second burn ends.
-                if (Singleton<GameManager>.instance.myPlayerInfo.grade >= 6 && m_isClickChar == false)
+                if (Singleton<GameManager>.instance.myPlayerInfo.grade >= (int)eGrade.Manager && m_isClickChar == false)
                 {
                     /*
 					1. 코어 유니폼 입은 여러 사원 일하고 있는 상황에서 pc방 많이 켜놔서 과열되는 상황
@@ -477,7 +477,7 @@ public class Character : CharacterBase
                 {
                     // Below player grade 4, juniors do not fall asleep: the StandBy timer is
                     // paused instead.
-                    if (Singleton<GameManager>.instance.myPlayerInfo.grade < 4)
+                    if (Singleton<GameManager>.instance.myPlayerInfo.grade < (int)eGrade.Senior)
                     {
                         randomTime = 0;
                         m_isPassTime = true;
@@ -633,7 +633,7 @@ public class Character : CharacterBase
                         return;
                     }
 
-                    if (Singleton<GameManager>.instance.myPlayerInfo.grade < 4)
+                    if (Singleton<GameManager>.instance.myPlayerInfo.grade < (int)eGrade.Senior)
                     {
                         m_state = eState.StandBy;
                     }
@@ -752,7 +752,7 @@ public class Character : CharacterBase
 
         // The asker stands beside the player: on the left for grade 12, on the right otherwise.
         // The offset is scaled by the screen ratio.
-        if (myGrade == 12)
+        if (myGrade == (int)eGrade.President)
         {
             headPos.x -= 120f * Singleton<GameManager>.instance.GetScreenRatio();
         }

@@ -46,7 +46,7 @@ public class EventStoryPopup : UIBase
         m_gradeName = LocalizationManager.GetTermTranslation(string.Format("GradeName{0:00}", GameManager.instance.myPlayerInfo.grade), false);
 
 
-        if (data.rankType == 1) // 등급에 따라 달라짐
+        if (data.rankType == (int)eRankType.HighRank) // 등급에 따라 달라짐
         {
             m_gradeName = LocalizationManager.GetTermTranslation(string.Format("GradeName{0:00}", data.randomQuestioner), false);
         }

@@ -913,7 +913,7 @@ public class GameMain : MonoBehaviour
 			return;
 
 		// At grade 12 only voluntary retirement may end the game.
-		if(m_myPlayerInfo.grade == 12 && type != eGameEndType.VolunteeredRetirement)
+		if(m_myPlayerInfo.grade == (int)eGrade.President && type != eGameEndType.VolunteeredRetirement)
 		{
 			m_isClickBackButton = false;
 			Singleton<GameManager>.instance.SetGameResume();
@@ -1050,7 +1050,7 @@ public class GameMain : MonoBehaviour
 	{
 		bool isPromotion = false;
 		GradeData data = Singleton<GameManager>.instance.GetMyGradeData();
-		if(data.index == 12)
+		if(data.index == (int)eGrade.President)
 			return false;
 
 		if(m_myPlayerInfo.experience >= data.experience)
@@ -1073,9 +1073,8 @@ public class GameMain : MonoBehaviour
 		{
 			int random = Random.Range(1, 1001);
 			// Roll of 1..1000 against eventStoryPercent * 10, so a percent of 5 passes on 50 of
-			// 1000 rolls. The CHECK_NO_WORK_TIME constant (10) does the percent-to-permille
-			// scaling.
-			if(random >= 1 && random <= (Singleton<GameManager>.instance.etcData.eventStoryPercent * CHECK_NO_WORK_TIME))
+			// 1000 rolls.
+			if(random >= 1 && random <= (Singleton<GameManager>.instance.etcData.eventStoryPercent * 10))
 				check = true;
 			else
 				check = false;
@@ -1089,7 +1088,7 @@ public class GameMain : MonoBehaviour
 
 	bool CheckFeverTime()
 	{
-		if(m_myPlayerInfo.grade == 12)
+		if(m_myPlayerInfo.grade == (int)eGrade.President)
 			return false;
 
 		if(m_myPlayerInfo.processingWorkCount == 0)
@@ -1101,7 +1100,7 @@ public class GameMain : MonoBehaviour
 			int random = Random.Range(1, 1001);
 			// Same percent-to-permille scaling as the event story check: feverTimePercent 20
 			// passes on rolls 1..200.
-			if(random >= 1 && random <= (Singleton<GameManager>.instance.etcData.feverTimePercent * CHECK_NO_WORK_TIME))
+			if(random >= 1 && random <= (Singleton<GameManager>.instance.etcData.feverTimePercent * 10))
 			{
 				return true;
 			}
@@ -1121,9 +1120,8 @@ public class GameMain : MonoBehaviour
 		PromotionPopup popup = Singleton<PopupManager>.instance.Show<PromotionPopup>();		
 		int random = Random.Range(1, 1001);
 		// Promotion needs promotionPercent of at least 1 and a roll of 1..1000 no higher than
-		// promotionPercent * 10; at 35 that is a 350 in 1000 chance. CHECK_NO_WORK_TIME (10)
-		// serves here only as the scale factor.
-		bool isSuccess = ((m_myPlayerInfo.promotionPercent >= 1f) && (random <= (m_myPlayerInfo.promotionPercent * CHECK_NO_WORK_TIME))) ? true : false;
+		// promotionPercent * 10; at 35 that is a 350 in 1000 chance.
+		bool isSuccess = ((m_myPlayerInfo.promotionPercent >= 1f) && (random <= (m_myPlayerInfo.promotionPercent * 10))) ? true : false;
 		if(isSuccess)
 		{			
 			popup.Init(content, ShowSuccessPopup);
@@ -1180,7 +1178,7 @@ public class GameMain : MonoBehaviour
 		popup.Init(LocalizationManager.GetTermTranslation("PromotionSuccessTitle"), desc, gradeStr, data.imgPath);
 		popup.SetCloseCallback(ClosePromotionSuccessPopup);
 
-		if(m_myPlayerInfo.grade == 12)
+		if(m_myPlayerInfo.grade == (int)eGrade.President)
 		{
 			Singleton<GameManager>.instance.SetAchievementClear("achievement_im_emplyer", true);
 			if(!Singleton<GameManager>.instance.IsAchievementUpdateOk("CgkIqbCA368QEAIQGw"))

@@ -26,7 +26,7 @@ public class PopupManager : Singleton<PopupManager>
 
 	public T Show<T>(bool enableBackBtn = false) where T : UIBase
 	{
-		string path = "Prefabs/" + typeof(T).ToString();
+		string path = Defines.PREFAB_PATH + typeof(T).ToString();
 		Object rawObj = Resources.Load(path);
 		if (rawObj == null)
 		{

@@ -123,7 +123,7 @@ public class ResultPopup : UIBase
 			
 			foreach(int key in data.rewardList.Keys)
 			{
-				if(key == 3)
+				if(key == (int)eSubGradeRewardType.SeverancePayDouble)
 				{
 					haveSpecialRewardByGrade = true;
 					break;
@@ -241,7 +241,7 @@ public class ResultPopup : UIBase
 		{
 			Debug.Log("ResultPopup:: OnProductPurchased - Product Purchase Failed. " + result.response + ", " + result.message);
 			Singleton<PopupManager>.instance.Close<WaitingPopup>();
-			if(result.response == 7)	// BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED
+			if(result.response == BillingResponseCodes.BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED)
 				OnProcessingPurchasedProduct(result.purchase);
 		}
 	}

@@ -305,13 +305,13 @@ public class SettingPopup : UIBase
 			                            , () => {
 					
 					// On confirm the game resumes and saves the loaded data locally, then loads
-					// scene 2 with both the previous and next scene numbers set to 3.
+					// the Loading scene with both the previous and next scenes set to GameMain.
 					Singleton<GameManager>.instance.SetGameResume();
 					Singleton<GameManager>.instance.SaveGameData();
 					
-					Singleton<GameManager>.instance.SetPrevSceneNum(3);
-					Singleton<GameManager>.instance.SetNextSceneNum(3);
-					Application.LoadLevel(2);
+					Singleton<GameManager>.instance.SetPrevSceneNum((int)eSceneType.GameMain);
+					Singleton<GameManager>.instance.SetNextSceneNum((int)eSceneType.GameMain);
+					Application.LoadLevel((int)eSceneType.Loading);
 				}
 			);
 		}

@@ -52,7 +52,7 @@ public class StartMenu : MonoBehaviour
             Singleton<XMLManager>.instance.InitXML();
             Singleton<GameManager>.instance.LoadGameData();
 
-            Instantiate(Resources.Load("Prefabs/SoundManager"));
+            Instantiate(Resources.Load(Defines.PREFAB_PATH + "SoundManager"));
         }
 
         if (!SA_Singleton<GooglePlayConnection>.instance.isInitialized)

@@ -117,7 +117,7 @@ public class TutorialPopup : UIBase
         }
 
         // Pages 8 and 11 carry localized end-text images that need per-language layout.
-        if (index == 8 || index == 11)
+        if (index == (int)eTutorialType.Retirement || index == (int)ePageTutorialType.RetirementRate)
         {
             UISprite[] sprs = m_currTutorialObj.GetComponentsInChildren<UISprite>();
             string spriteName = I2.Loc.LocalizationManager.GetTermTranslation("Img_EndText01");

@@ -154,7 +154,7 @@ public class UIBottom : MonoBehaviour
         string title = I2.Loc.LocalizationManager.GetTermTranslation("Adventure", false);
         
         Singleton<GameManager>.instance.SetGamePause();
-        if(m_myPlayerInfo.grade == 1)
+        if(m_myPlayerInfo.grade == (int)eGrade.Intern)
         {
             // 모험 팝업 :: 팝업 닫을 시 게임 재시작
             CommonPopup popup = Singleton<PopupManager>.instance.Show<CommonPopup>();
@@ -276,7 +276,7 @@ public class UIBottom : MonoBehaviour
         if(m_partTimeJobPopup != null) { m_partTimeJobPopup.Hide(); }
         
         int randNumber  = Random.Range(1, 6);
-        if(randNumber == 1 && m_myPlayerInfo.grade >= 4)
+        if(randNumber == 1 && m_myPlayerInfo.grade >= (int)eGrade.Senior)
         {
             // 혹시 ... 병사이외에, 계급별 경험치 차이도 둘지 모르니까...
             GradeData gradeItem = Singleton<GameManager>.instance.GetMyGradeData();
@@ -1030,7 +1030,7 @@ public class UIBottom : MonoBehaviour
         else
         {
             // 최고 계급이라면, 퇴역식 없이 실패 팝업만 띄워주기...
-            if(m_myPlayerInfo.grade == 12)
+            if(m_myPlayerInfo.grade == (int)eGrade.President)
             {
                 SoundManager.instance.PlayEffect(eEffectSoundType.PromotionFail);
                 
@@ -1138,7 +1138,7 @@ public class UIBottom : MonoBehaviour
             OnProcessingPurchasedProduct(result.purchase);
         }
         // 인앱 구매 진행 중(구매는 되었지만 패키지를 못받은 상태, 기타 에러코드) - 보통, 인터넷 끊김으로 소비 실패한 경우
-        else if(result.response == 7)
+        else if(result.response == BillingResponseCodes.BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED)
         {
             // 소비 시키고... // 결국 두번 결재는 어차피 1회만 구매하니까...
             SA_Singleton<AndroidInAppPurchaseManager>.instance.consume(result.purchase.SKU);

@@ -196,7 +196,7 @@ public class UITop : MonoBehaviour
 
         // At grade 12 the promotion odds are hidden and the retirement button and the own-company
         // panel appear instead.
-        if (m_myPlayerInfo.grade == 12)
+        if (m_myPlayerInfo.grade == (int)eGrade.President)
         {
             btnVolunteer.gameObject.SetActive(true);  // enable - Volunteered Retirement Button 
             promotionPercentLabel.gameObject.SetActive(false); // Disable other Percentage Text 

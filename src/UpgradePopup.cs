@@ -88,7 +88,7 @@ public class UpgradePopup : UIBase
 
         // Leadership stays locked until the best grade reached is at least 6. While locked, only a
         // notice is shown and this popup stays open.
-        if (GameManager.instance.myPlayerInfo.highScoreGrade < 6)
+        if (GameManager.instance.myPlayerInfo.highScoreGrade < (int)eGrade.Manager)
         {
             CommonPopup commonPopup = PopupManager.instance.Show<CommonPopup>(false);
             commonPopup.Init(I2.Loc.LocalizationManager.GetTermTranslation("UpgradeLeaderShipDisabledTitle"), I2.Loc.LocalizationManager.GetTermTranslation("UpgradeLeaderShipDisabledDesc"));
