@@ -1335,11 +1335,11 @@ public class GameMain : MonoBehaviour
 		bool isSNSEvent = false;
 		bool isSaveData = false;
 		int rankType = data.rankType;
-		int num = 0;
+		int count = 0;
 		foreach(int rewardType in data.okRewardList.Keys)
 		{
 			// Entries after the first are separated by a newline.
-			if(num > 0)
+			if(count > 0)
 				result += "\n";
 
 			float rewardValue = data.okRewardList[rewardType];
@@ -1459,7 +1459,7 @@ public class GameMain : MonoBehaviour
 				break;
 			}
 
-			num++;
+			count++;
 		}
 
 		popup.Init(LocalizationManager.GetTermTranslation("Accept"), desc, result);
@@ -1489,10 +1489,10 @@ public class GameMain : MonoBehaviour
 		bool isGameEnd = false;
 		string result = string.Empty;
 		int rankType = data.rankType;
-		int num = 0;
+		int count = 0;
 		foreach(int rewardType in data.cancelRewardList.Keys)
 		{
-			if(num > 0)
+			if(count > 0)
 				result += "\n";
 
 			float rewardValue = data.cancelRewardList[rewardType];
@@ -1532,7 +1532,7 @@ public class GameMain : MonoBehaviour
 				break;
 			}
 
-			num++;
+			count++;
 		}
 
 		// A GameEnd reward skips the refusal popup. The story popup closes and the EventStoryFail
