@@ -664,8 +664,8 @@ public class GameManager : Singleton<GameManager> {
 	}
 
 	public void CheckBuyDoubleSeverancePay () {
-		bool isPurchased = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("double_severance");
-		if (isPurchased) {
+		bool isBuyPromotion = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("double_severance");
+		if (isBuyPromotion) {
 			m_buyDoubleSeverancePay = true;
 		}else{
 			m_buyDoubleSeverancePay = false;
@@ -677,8 +677,8 @@ public class GameManager : Singleton<GameManager> {
 	}
 	
 	public void CheckBuyNoAD () {
-		bool isPurchased = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("buy_no_ad");
-		if (isPurchased) {
+		bool isBuyPromotion = AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased ("buy_no_ad");
+		if (isBuyPromotion) {
 			m_buyNoAD = true;
 		}else{
 			m_buyNoAD = false;

@@ -241,7 +241,7 @@ public class ResultPopup : UIBase
 		{
 			Debug.Log("ResultPopup:: OnProductPurchased - Product Purchase Failed. " + result.response + ", " + result.message);
 			Singleton<PopupManager>.instance.Close<WaitingPopup>();
-			if(result.response == BillingResponseCodes.BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED)
+			if(result.response == 7)	// BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED
 				OnProcessingPurchasedProduct(result.purchase);
 		}
 	}

@@ -1138,7 +1138,7 @@ public class UIBottom : MonoBehaviour
             OnProcessingPurchasedProduct(result.purchase);
         }
         // 인앱 구매 진행 중(구매는 되었지만 패키지를 못받은 상태, 기타 에러코드) - 보통, 인터넷 끊김으로 소비 실패한 경우
-        else if(result.response == BillingResponseCodes.BILLING_RESPONSE_RESULT_ITEM_ALREADY_OWNED)
+        else if(result.response == 7)
         {
             // 소비 시키고... // 결국 두번 결재는 어차피 1회만 구매하니까...
             SA_Singleton<AndroidInAppPurchaseManager>.instance.consume(result.purchase.SKU);
